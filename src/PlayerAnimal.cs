@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerAnimal : Player
+{
+	public PlayerAnimal(){}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerThing : Player
+{
+	public PlayerThing(){}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerVehicle : Player
+{
+	public PlayerVehicle(){}
+}

@@ -1,0 +1,19 @@
+using System;
+
+/// <summary>
+/// Custom Race Dead Args
+/// </summary>
+public class RaceDeadEventArgs : EventArgs
+{
+	private float cowntDown;
+
+	public RaceDeadEventArgs (float c) {		
+		cowntDown = c;		
+    }
+	
+	public float CowntDown {
+		get {
+			return cowntDown;
+		}
+	}
+}

@@ -1,0 +1,29 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Custom SpawnBossEventArgs
+/// </summary>
+public class SpawnBossEventArgs : EventArgs
+{
+	private Boss boss;
+	private Lane laneIni = Lane.Middle;
+	
+	public SpawnBossEventArgs(Lane lane, Boss go)
+	{		
+		laneIni = lane;
+		boss = go;
+	}
+	
+	public Lane LaneIni {
+		get {
+			return laneIni;
+		}
+	}
+
+	public Boss Boss {
+		get {
+			return boss;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UICloseLevelUpXP : MonoBehaviour
+{
+    void OnClick()
+    {
+        UIManager.Instance.ClosePanelLevelUpXP();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UICloseOptions : MonoBehaviour
+{
+    void OnClick()
+    {
+        UIManager.Instance.ClosePanelOptions();
+    }
+}

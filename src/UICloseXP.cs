@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UICloseXP : MonoBehaviour
+{
+    void OnClick()
+    {
+        UIManager.Instance.ClosePanelXP();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class UIEndRace : MonoBehaviour
+{
+    void OnClick()
+    {
+        EventManager.OnEndRace();
+        UIManager.Instance.OpenPanelSelect();
+    }
+}

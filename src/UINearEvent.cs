@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class UINearEvent : MonoBehaviour
+{
+	UILabel label;
+	
+	void Awake () 
+	{
+		label = GetComponent<UILabel>();
+		EventManager.InitBoss += initBossHandler;
+	}
+	
+	
+	void initBossHandler (object sender, GameplayEventArgs e)
+	{
+		label.text = "BOSS IS NEAR";
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIOpenOptions : MonoBehaviour {
+		
+	void OnClick ()
+	{
+		UIManager.Instance.OpenPanelOptions();
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class UIOpenXP : MonoBehaviour {
+
+	void OnClick ()
+	{
+		UIManager.Instance.OpenPanelXP();
+	}
+
+}

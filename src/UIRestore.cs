@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIRestore : MonoBehaviour {
+	
+	void OnClick ()
+	{
+		AlleTro.Bridge.restorePurchases();
+	}
+}

@@ -1,0 +1,69 @@
+using UnityEngine;
+
+public class UIStrengthParameter : MonoBehaviour
+{
+    #region Private Var
+    private UISprite sprite;
+    private float minValue;
+    private float maxValue;
+    private bool initialized = false;
+    #endregion
+
+    #region Main methods
+    private void OnEnable()
+    {
+        EventManager.FocusPlayer += focusPlayerHandler;
+    }
+
+    private void OnDisable()
+    {
+        EventManager.FocusPlayer -= focusPlayerHandler;
+    }
+    #endregion
+    #region Private methods
+    private void focusPlayerHandler(object sender, FocusPlayerEventArgs e)
+    {
+        if (!initialized)
+        {
+            init();
+        }
+        sprite.fillAmount = (Mathf.Abs(CoreConfig.Instance.players[e.FocusedPlayer].hit.hitSpeedDec) - minValue) / (maxValue - minValue);
+    }
+
+    private void init()
+    {
+        initialized = true;
+        sprite = GetComponent<UISprite>();
+        minValue = getMin() - 10f;
+        maxValue = getMax();
+    }
+
+    private float getMin()
+    {
+        float min = 1000000;
+        for (int i = 0; i < CoreConfig.Instance.players.Count; i++)
+        {
+            if (min > Mathf.Abs(CoreConfig.Instance.players[i].hit.hitSpeedDec))
+            {
+                min = Mathf.Abs(CoreConfig.Instance.players[i].hit.hitSpeedDec);
+            }
+        }
+
+        return min;
+    }
+
+    private float getMax()
+    {
+        float max = -1000000f;
+        for (int i = 0; i < CoreConfig.Instance.players.Count; i++)
+        {
+            if (max < Mathf.Abs(CoreConfig.Instance.players[i].hit.hitSpeedDec))
+            {
+                max = Mathf.Abs(CoreConfig.Instance.players[i].hit.hitSpeedDec);
+            }
+        }
+
+        return max;
+    }
+    #endregion
+}

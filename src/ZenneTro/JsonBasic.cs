@@ -1,0 +1,51 @@
+using UnityEngine;
+using System;
+namespace ZenneTro
+{
+[Serializable]
+public class JsonBasic :  JsonNode
+{
+    private object m_value;
+    public JsonBasic( object value)
+    {
+        m_value = value;
+     
+    }
+    public object ValueObject 
+     {
+        get
+        {
+            return m_value;
+        }
+    }
+    public override string ToString( )
+    {
+        return m_value.ToString( );
+    }
+
+    public override string ToJsonString() 
+    {
+        if (m_value == null)
+        {
+            return STRING_LITERAL_NULL;
+        }
+        else if ( m_value is string )
+        {
+            return '"' + EscapeString(m_value.ToString()) + '"';
+        }else if(m_value is bool)
+        {
+            if((bool)m_value==true)
+            {
+                return STRING_LITERAL_TRUE;
+            }else
+            {
+                return STRING_LITERAL_FALSE;
+            }
+
+        }else
+        {
+            return m_value.ToString();
+        }
+    }
+}
+}
