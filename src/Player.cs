@@ -545,7 +545,7 @@ abstract public class Player : Character
         transform.position = new Vector3(transform.position.x, 0f, transform.position.z);
         if(!bounce && !forceEnd){
             shadow.gameObject.SetActive(true);
-            if(GameplayData.PlayersCategory == GameConstants.Category.Animal){
+            if(GameplayData.PlayersCategory == GameCategory.Animal){
                 startLift(true);
             }
             EventManager.OnPlayerFall();
@@ -558,7 +558,7 @@ abstract public class Player : Character
     }
 
     private void updateRampRotation(float factor){
-        if(GameplayData.PlayersCategory == GameConstants.Category.Animal){
+        if(GameplayData.PlayersCategory == GameCategory.Animal){
             var dir = new Vector3 (0f, angleRot, 1f);
             modelRoot.transform.localRotation = Quaternion.LookRotation(dir);
             angleRot += Time.fixedDeltaTime * (factor);
@@ -567,7 +567,7 @@ abstract public class Player : Character
     }
 
     private void rotateToTarget(float sp, Quaternion target){
-        if(GameplayData.PlayersCategory == GameConstants.Category.Animal){
+        if(GameplayData.PlayersCategory == GameCategory.Animal){
             rotate = true;
             rotationSpeed = sp;
             rotationTarget = target;
@@ -575,7 +575,7 @@ abstract public class Player : Character
     }
 
     private void updateRotationToTarget(){
-        if(GameplayData.PlayersCategory == GameConstants.Category.Animal){
+        if(GameplayData.PlayersCategory == GameCategory.Animal){
             modelRoot.transform.localRotation = Quaternion.Slerp (modelRoot.transform.localRotation, rotationTarget, Time.fixedDeltaTime * rotationSpeed);
             if(Quaternion.Angle(modelRoot.transform.localRotation, rotationTarget) < 2.0f){
                 rotate = false;

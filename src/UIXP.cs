@@ -11,7 +11,8 @@ using System.Text;
 public enum UIScreen
 {
 	None = 0,
-	Score = 1
+	Score = 1,
+	LevelUpXP = 2
 }
 
 public class UIXP : MonoBehaviour 

@@ -1,0 +1,149 @@
+using UnityEngine;
+
+public abstract class Character : MonoBehaviour
+{
+	#region Components
+	protected Rigidbody rb;
+	protected BoxCollider myCollider;
+	protected Transform modelRoot;
+	protected Transform shadow;
+	#endregion
+
+	#region State
+	protected bool running = false;
+	protected bool smoothingPause = false;
+
+	protected Lane currentLane = Lane.Middle;
+	protected Lane newLane = Lane.Middle;
+	#endregion
+
+	#region Kinematics
+	protected float accelFw;
+	protected float accelBw;
+	protected float accelChangeLaneX;
+	protected float accelChangeLaneEndX;
+	protected float accelChangeLaneFactorZ = 0.5f;
+
+	protected float gripPauseX = 5f;
+	protected float gripPauseZ = 5f;
+	protected float gripDeadX = 2f;
+	protected float gripDeadZ = 2f;
+
+	protected float rotCoef;
+	protected float targetSpeed;
+	protected float draftSpeedInc = 2f;
+	#endregion
+
+	#region Collisions
+	protected float lastCollisionTime;
+	protected GameObject lastCollisionObj;
+	protected float timeIgnoreCollisionRepeated = 0.5f;
+	#endregion
+
+	#region Handlers
+	public abstract void StartRunningHandler(object sender, System.EventArgs e);
+
+	public abstract void EndRunningHandler(object sender, System.EventArgs e);
+
+	public virtual void PauseHandler(object sender, PauseEventArgs e)
+	{
+		smoothingPause = e.SmoothPause;
+	}
+
+	public virtual void ResumeHandler(object sender, System.EventArgs e)
+	{
+		smoothingPause = false;
+	}
+	#endregion
+
+	#region Movement
+	protected abstract void initSpeed();
+
+	protected abstract void updateTargetSpeed();
+
+	protected abstract void updateKinematics();
+
+	protected abstract void updateForward(ref Vector3 force);
+
+	protected void updateLane(ref Vector3 force)
+	{
+	}
+	#endregion
+
+	#region Lanes
+	public Lane CurrentLane {
+		get {
+			return currentLane;
+		}
+	}
+
+	public bool IsChangingLane()
+	{
+		return newLane != currentLane;
+	}
+
+	protected void changeLane(Lane lane)
+	{
+		if (lane != null)
+		{
+			newLane = lane;
+		}
+	}
+
+	protected void forceChangeLane(Lane lane, bool movementOutLane)
+	{
+		if (lane != null)
+		{
+			newLane = lane;
+		}
+	}
+
+	protected Lane closestLane()
+	{
+		float x = transform.position.x;
+		Lane closest = Lane.Middle;
+		if (Mathf.Abs(x - Lane.Left.Pos) < Mathf.Abs(x - closest.Pos))
+		{
+			closest = Lane.Left;
+		}
+		if (Mathf.Abs(x - Lane.Right.Pos) < Mathf.Abs(x - closest.Pos))
+		{
+			closest = Lane.Right;
+		}
+		return closest;
+	}
+
+	protected Lane onNextLane(Lane lane, InputAction action)
+	{
+		NextLaneEventArgs e = EventManager.OnNextLane(lane, action);
+		return e != null ? e.NewLane : null;
+	}
+	#endregion
+
+	#region Bounds
+	protected Transform getShadow()
+	{
+		return transform.Find("Shadow");
+	}
+
+	public Vector3 GetFrontPos()
+	{
+		return transform.position + myCollider.center + new Vector3(0f, 0f, myCollider.size.z / 2f);
+	}
+
+	public Vector3 GetBackPos()
+	{
+		return transform.position + myCollider.center - new Vector3(0f, 0f, myCollider.size.z / 2f);
+	}
+
+	public Vector3 GetLeftPos()
+	{
+		return transform.position + myCollider.center - new Vector3(myCollider.size.x / 2f, 0f, 0f);
+	}
+
+	public Vector3 GetRightPos()
+	{
+		return transform.position + myCollider.center + new Vector3(myCollider.size.x / 2f, 0f, 0f);
+	}
+	#endregion
+}

@@ -1,0 +1,5 @@
+public enum GameAnimation
+{
+	Mecanim,
+	Legacy
+}

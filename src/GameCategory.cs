@@ -1,0 +1,6 @@
+public enum GameCategory
+{
+	Vehicle,
+	Animal,
+	Thing
+}

@@ -1,0 +1,5 @@
+public enum GameStaticType
+{
+	Normal,
+	Light
+}

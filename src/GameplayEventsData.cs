@@ -1,0 +1,9 @@
+public class GameplayEventsData
+{
+	public BossData boss;
+
+	public GameplayEventsData(BossData boss)
+	{
+		this.boss = boss;
+	}
+}

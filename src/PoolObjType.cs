@@ -1,0 +1,10 @@
+public enum PoolObjType
+{
+	Opponent,
+	Opponent_Slow,
+	Boss,
+	Turbo,
+	Coin,
+	Ramp,
+	Reductive
+}

@@ -1,0 +1,6 @@
+public enum ThemeId
+{
+	Theme0,
+	Theme1,
+	Theme2
+}
