@@ -1,0 +1,212 @@
+// The scene's configuration and world: the game's settings (three characters, XP levels, products, race and boss
+// settings), the managers, the characters, the pools' prefabs, the track blocks and the selection scenery.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static partial class GameScene
+{
+	static void BuildConfig()
+	{
+		GameObject config = Obj("Config", null, typeof(CoreConfig), typeof(AppEventHandlerData), typeof(Database), typeof(XPSystem));
+		CoreConfig core = config.GetComponent<CoreConfig>();
+		core.players = new List<CoreConfig.PlayerData>();
+		core.checkpointTimes = new List<float> { 30, 25, 20, 15 };
+		core.speedTraffic = 20;
+		core.speedSlowTraffic = 10;
+		core.immuneDuration = 2;
+		core.turbosToEnable = 3;
+		core.themeIni = ThemeId.Theme0;
+		core.themeChangeTimeMin = 40;
+		core.themeChangeTimeMax = 80;
+		core.accelPlayerFw = 20;
+		core.accelPlayerBw = 30;
+		core.accelOpponentFw = 15;
+		core.accelOpponentBw = 20;
+		core.superAccelOpponentFw_GameDirectionBW = 40;
+		core.metersFactor = 1;
+		core.addMetersTurbo = 100;
+		core.addTimeSaveMe = 10;
+		core.addTimeCombos = 2;
+		core.numCombosAddTime = 5;
+		core.addMetersExplosion = 50;
+		core.addMetersCombo = 20;
+		core.gameDirection = GameDirection.Forward;
+		core.gameStaticType = GameStaticType.Normal;
+		core.playersCategory = GameCategory.Vehicle;
+		core.gameShots = GameShots.Enable;
+		core.distSlipsteam = 10;
+		core.maxCombos = 10;
+		core.gameDaytime = GameDaytime.Day;
+		core.gameEnvironment = GameEnvironment.Land;
+		core.boss = new BossData
+		{
+			BossPriority = 1, BossOdds = 0.3f, BossOddsDec = 0.1f, BossNearDistMin = 300, BossNearDistMax = 500,
+			BossDistToEventMin = 200, BossDistToEventMax = 300, BossDuration = 30, BossDistToPlayer = 20,
+			BossApproachingSpeedDec = 5, BossChangeReductorOddsMin = 0.2f, BossChangeReductorOddsMax = 0.5f,
+			BossReductiveDuration = 5, BossReductiveSpeedInc = 5, BossReductiveSpeedDec = 5, BossCoinsReward = 100,
+			BossTimeReward = 10
+		};
+
+		AppEventHandlerData data = config.GetComponent<AppEventHandlerData>();
+		data.BundleId = "com.game.racing";
+		data.BundleVersion = "1.0";
+		data.LeaderboardId = "leaderboard_distance";
+		data.Achievements = new[] { "achievement_1000m", "achievement_5000m", "achievement_10000m" };
+		data.AchievementPoints = new[] { 1000, 5000, 10000 };
+		data.PlayerProducts = new AppEventHandlerData.Product[3];
+		data.noAdsProduct = new AppEventHandlerData.Product { prize = AppEventHandlerData.PrizeType.Euros, productId = "com.game.racing.noads" };
+		data.unlockAllProduct = new AppEventHandlerData.Product { prize = AppEventHandlerData.PrizeType.Euros, productId = "com.game.racing.unlockall" };
+
+		// One free character, one for coins once its XP level is reached, one for money.
+		AddCharacter(core, data, 0, AppEventHandlerData.PrizeType.Coins, 0, 30, 2);
+		AddCharacter(core, data, 1, AppEventHandlerData.PrizeType.Coins, 2000, 34, 3);
+		AddCharacter(core, data, 2, AppEventHandlerData.PrizeType.Euros, 0, 38, 4);
+
+		config.GetComponent<XPSystem>().xpLevels = new List<XPLevel>
+		{
+			new XPLevel(0, XPLevel.Reward.Type.None, 0),
+			new XPLevel(1000, XPLevel.Reward.Type.Coins, 500),
+			new XPLevel(3000, XPLevel.Reward.Type.Player, 1),
+			new XPLevel(6000, XPLevel.Reward.Type.Coins, 1000),
+			new XPLevel(10000, XPLevel.Reward.Type.Player, 2),
+			new XPLevel(15000, XPLevel.Reward.Type.Coins, 2000)
+		};
+	}
+
+	static void AddCharacter(CoreConfig core, AppEventHandlerData data, int n, AppEventHandlerData.PrizeType prize, int coins, float speed, int maxLevel)
+	{
+		CoreConfig.PlayerData p = new CoreConfig.PlayerData();
+		p.iniGameplayPosition = new Vector3(0, 0, 0);
+		p.iniSelectionPosition = new Vector3((n - 1) * 4, 0, 0);
+		p.speed.speedPlayer = speed;
+		p.speed.speedPlayerInc = 1;
+		p.speed.speedPlayerMax = speed + 10;
+		p.speed.speedPlayerMaxInc = 1;
+		p.turbo.turboSpeedInc = 10 + n;
+		p.turbo.turboSpeedIncInc = 1;
+		p.turbo.turboDuration = 3;
+		p.turbo.turboDurationInc = 0.5f;
+		p.combo.comboSpeedInc = 5 + n;
+		p.combo.comboSpeedIncInc = 1;
+		p.combo.comboDuration = 2;
+		p.combo.comboDurationInc = 0.25f;
+		p.hit.hitSpeedDec = 10 - n;
+		p.hit.hitSpeedDecInc = -1;
+		p.hit.hitDuration = 2;
+		p.hit.hitDurationInc = -0.2f;
+		foreach (CoreConfig.Upgrade u in new[] { p.speed.upgrade, p.turbo.upgrade, p.combo.upgrade, p.hit.upgrade }) u.maxUpgradeableLevel = maxLevel;
+
+		p.playerGameplay = Obj("Player" + n, null, typeof(Rigidbody), typeof(BoxCollider), typeof(PlayerVehicle), typeof(PlayerLegacyAnimation));
+		p.playerGameplay.layer = LayerMask.NameToLayer("Player");
+		p.playerGameplay.GetComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 3);
+		GameObject model = Obj("Model", p.playerGameplay, typeof(Animation));
+		p.playerGameplay.GetComponent<PlayerLegacyAnimation>().anim = model.GetComponent<Animation>();
+		Obj("Shadow", p.playerGameplay);
+		Obj("Wheel", model, typeof(WheelGameplay)).GetComponent<WheelGameplay>().characterRigidbody = p.playerGameplay.GetComponent<Rigidbody>();
+
+		p.playerSelection = Obj("PlayerSelection" + n);
+		Obj("Model", p.playerSelection);
+		Obj("Wheel", p.playerSelection, typeof(WheelSelection));
+		core.players.Add(p);
+
+		int[] prices = { 100, 250, 500, 1000, 2000 };
+		data.PlayerProducts[n] = new AppEventHandlerData.Product
+		{
+			prize = prize, productId = "com.game.racing.player" + (n + 1), coins = coins,
+			upgradeSpeedCoins = prices, upgradeTurboCoins = prices, upgradeComboCoins = prices, upgradeHitCoins = prices
+		};
+	}
+
+	static void BuildWorld()
+	{
+		Obj("Main Camera", null, typeof(Camera));
+		Obj("Core", null, typeof(Core), typeof(Gameplay), typeof(BossController), typeof(PlayerInput), typeof(SelectionInput));
+		BuildPools();
+		BuildSelection();
+		BuildSound();
+	}
+
+	static GameObject Character(string name, string layer, params Type[] components)
+	{
+		List<Type> types = new List<Type> { typeof(Rigidbody), typeof(BoxCollider) };
+		types.AddRange(components);
+		GameObject go = Prefab(name, types.ToArray());
+		go.layer = LayerMask.NameToLayer(layer);
+		go.GetComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 3);
+		Obj("Model", go);
+		Obj("Shadow", go);
+		return go;
+	}
+
+	static GameObject Trigger(string name, string layer, params Type[] components)
+	{
+		GameObject go = Prefab(name, components);
+		go.layer = layer == null ? 0 : LayerMask.NameToLayer(layer);
+		go.AddComponent<BoxCollider>().isTrigger = true;
+		return go;
+	}
+
+	static void BuildPools()
+	{
+		GameObject opponent = Character("Car", "Opponent", typeof(OpponentVehicle));
+		Obj("Slipstream", opponent, typeof(ItemSlipsteam));
+		foreach (string tag in new[] { "IndicatorLeft", "IndicatorRight", "Shot" }) Obj(tag, opponent).tag = tag;
+		GameObject boss = Character("Boss", "Boss", typeof(Boss));
+		PoolManager pools = Obj("PoolManager", null, typeof(PoolManager)).GetComponent<PoolManager>();
+		pools.poolList = new List<PoolManager.PoolData>
+		{
+			Pool(PoolObjType.Opponent, opponent, 8),
+			Pool(PoolObjType.Opponent_Slow, opponent, 4),
+			Pool(PoolObjType.Boss, boss, 1),
+			Pool(PoolObjType.Turbo, Trigger("Turbo", null, typeof(TurboTrigger)), 3),
+			Pool(PoolObjType.Coin, Trigger("Coin", null), 10),
+			Pool(PoolObjType.Ramp, Trigger("Ramp", "Ramp"), 2),
+			Pool(PoolObjType.Reductive, Trigger("Reductive", null, typeof(ReductiveTrigger)), 4)
+		};
+
+		BlockManager blocks = Obj("BlockManager", null, typeof(BlockManager)).GetComponent<BlockManager>();
+		blocks.themeList = new List<BlockManager.ThemeData>();
+		foreach (ThemeId theme in Enum.GetValues(typeof(ThemeId)))
+		{
+			BlockManager.ThemeData t = new BlockManager.ThemeData { theme = theme, tracks = new List<BlockManager.ThemeData.TrackData>() };
+			for (int i = 0; i < 2; i++)
+				t.tracks.Add(new BlockManager.ThemeData.TrackData { prefab = Prefab("Block_" + theme + "_" + i), amount = 3, length = 100 });
+			blocks.themeList.Add(t);
+		}
+	}
+
+	static PoolManager.PoolData Pool(PoolObjType type, GameObject prefab, int amount)
+	{
+		return new PoolManager.PoolData
+		{
+			type = type,
+			prefabs = new List<PoolManager.PoolData.PrefabData> { new PoolManager.PoolData.PrefabData { prefab = prefab, amount = amount } }
+		};
+	}
+
+	static void BuildSelection()
+	{
+		SelectionManager selection = Obj("SelectionManager", null, typeof(SelectionManager)).GetComponent<SelectionManager>();
+		selection.selectionScenaryLand = Obj("SelectionScenaryLand", selection.gameObject);
+		selection.selectionScenaryAir = Obj("SelectionScenaryAir", selection.gameObject);
+		selection.selectionBlocksLand = new List<GameObject>();
+		selection.selectionBlocksAir = new List<GameObject>();
+		for (int i = 0; i < 3; i++)
+		{
+			selection.selectionBlocksLand.Add(Obj("LandBlock" + i, selection.selectionScenaryLand));
+			selection.selectionBlocksAir.Add(Obj("AirBlock" + i, selection.selectionScenaryAir));
+		}
+	}
+
+	static void BuildSound()
+	{
+		SoundManager sound = Obj("SoundManager", null, typeof(SoundManager)).GetComponent<SoundManager>();
+		foreach (System.Reflection.FieldInfo f in typeof(SoundManager).GetFields())
+		{
+			if (f.FieldType == typeof(AudioSource)) f.SetValue(sound, Add<AudioSource>(f.Name, sound.gameObject));
+			else if (f.FieldType == typeof(AudioSource[])) f.SetValue(sound, new[] { Add<AudioSource>(f.Name + "0", sound.gameObject), Add<AudioSource>(f.Name + "1", sound.gameObject) });
+		}
+	}
+}

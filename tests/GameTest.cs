@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityHost;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts a clean engine on a fresh data folder and captures what the game prints.
+public abstract class GameTest : IDisposable
+{
+	protected readonly string DataPath = Directory.CreateTempSubdirectory("game-test").FullName;
+	readonly StringWriter output = new StringWriter();
+	readonly TextWriter console = Console.Out;
+
+	protected GameTest()
+	{
+		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", DataPath);
+		Engine.Reset();
+		// A scene loads once in the game: listeners that objects add in Awake and never remove go with the process.
+		foreach (Type t in new[] { typeof(EventManager), typeof(AlleTro.Bridge) })
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+				if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+		GameplayData.GameplayState = Gameplay.State.Offgame;
+		Console.SetOut(output);
+	}
+
+	protected string Output { get { return output.ToString(); } }
+
+	protected void ClearOutput() { output.GetStringBuilder().Clear(); }
+
+	// Starts the game as the example does and lets it load.
+	protected void StartGame(float seconds = 4)
+	{
+		GameScene.Build();
+		Engine.Run(seconds);
+	}
+
+	protected static GameObject Find(string name) { return GameObject.Find(name); }
+
+	protected static string Text(string name) { return Find(name).GetComponent<UILabel>().text; }
+
+	protected static void Click(string name) { Engine.Send(Find(name), "OnClick"); Engine.Run(0.1f); }
+
+	protected static void Tap(bool left)
+	{
+		Input.HoldTouch(new Vector2(left ? Screen.width * 0.25f : Screen.width * 0.75f, Screen.height * 0.5f));
+		Engine.Frame(1f / 60f);
+		Input.ReleaseTouch();
+		Engine.Run(0.1f);
+	}
+
+	protected int Count(string text) { return Output.Split('\n').Count(l => l.Contains(text)); }
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		Console.SetOut(console);
+		Directory.Delete(DataPath, true);
+	}
+}
