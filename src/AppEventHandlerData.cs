@@ -37,5 +37,72 @@ public class AppEventHandlerData : MonoBehaviour
 	{
 		Instance = this;
 	}
+
+	private void OnEnable()
+	{
+		EventManager.BuyPlayerWithCoins += buyPlayerWithCoinsHandler;
+		EventManager.UpgradeSpeed += upgradeSpeedHandler;
+		EventManager.UpgradeTurbo += upgradeTurboHandler;
+		EventManager.UpgradeCombo += upgradeComboHandler;
+		EventManager.UpgradeHit += upgradeHitHandler;
+	}
+
+	private void OnDisable()
+	{
+		EventManager.BuyPlayerWithCoins -= buyPlayerWithCoinsHandler;
+		EventManager.UpgradeSpeed -= upgradeSpeedHandler;
+		EventManager.UpgradeTurbo -= upgradeTurboHandler;
+		EventManager.UpgradeCombo -= upgradeComboHandler;
+		EventManager.UpgradeHit -= upgradeHitHandler;
+	}
+	#endregion
+
+	#region Coin shop
+	private void buyPlayerWithCoinsHandler(object sender, BuyPlayerWithCoinsEventArgs e)
+	{
+		if (pay(PlayerProducts[e.Player].coins))
+		{
+			Database.SaveUnlockPlayer(e.Player, true);
+			EventManager.OnUnlockPlayer(e.Player);
+		}
+	}
+
+	private void upgradeSpeedHandler(object sender, UpgradeEventArgs e)
+	{
+		int level = Database.LoadSpeedUpgradedLevels(e.FocusedPlayer);
+		if (pay(PlayerProducts[e.FocusedPlayer].upgradeSpeedCoins[level]))
+			Database.SaveSpeedUpgradedLevels(e.FocusedPlayer, level + 1);
+	}
+
+	private void upgradeTurboHandler(object sender, UpgradeEventArgs e)
+	{
+		int level = Database.LoadTurboUpgradedLevels(e.FocusedPlayer);
+		if (pay(PlayerProducts[e.FocusedPlayer].upgradeTurboCoins[level]))
+			Database.SaveTurboUpgradedLevels(e.FocusedPlayer, level + 1);
+	}
+
+	private void upgradeComboHandler(object sender, UpgradeEventArgs e)
+	{
+		int level = Database.LoadComboUpgradedLevels(e.FocusedPlayer);
+		if (pay(PlayerProducts[e.FocusedPlayer].upgradeComboCoins[level]))
+			Database.SaveComboUpgradedLevels(e.FocusedPlayer, level + 1);
+	}
+
+	private void upgradeHitHandler(object sender, UpgradeEventArgs e)
+	{
+		int level = Database.LoadHitUpgradedLevels(e.FocusedPlayer);
+		if (pay(PlayerProducts[e.FocusedPlayer].upgradeHitCoins[level]))
+			Database.SaveHitUpgradedLevels(e.FocusedPlayer, level + 1);
+	}
+
+	// Takes the price from the saved coins when they cover it.
+	private bool pay(int price)
+	{
+		int coins = Database.LoadCoins();
+		if (coins < price)
+			return false;
+		Database.SaveCoins(coins - price);
+		return true;
+	}
 	#endregion
 }

@@ -243,6 +243,11 @@ namespace UnityHost
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
 		{
+			if (!mb.gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
+				return null;
+			}
 			Coroutine c = new Coroutine { owner = mb, root = routine, methodName = methodName };
 			c.stack.Push(routine);
 			coroutines.Add(c);

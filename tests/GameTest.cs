@@ -27,6 +27,14 @@ public abstract class GameTest : IDisposable
 		Console.SetOut(output);
 	}
 
+	// Starts from a saved PlayerPrefs file, as a returning player does.
+	protected void SavedPrefs(params string[] lines)
+	{
+		Directory.CreateDirectory(Path.Combine(DataPath, "files"));
+		File.WriteAllLines(Path.Combine(DataPath, "files", "PlayerPrefs.txt"), lines);
+		Engine.Reset();
+	}
+
 	protected string Output { get { return output.ToString(); } }
 
 	protected void ClearOutput() { output.GetStringBuilder().Clear(); }
