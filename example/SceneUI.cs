@@ -342,22 +342,21 @@ public static partial class GameScene
 		}
 		ui.addScore = Floating("AddScore", "", 150, out ui.addScoreTweenPos);
 		ui.addTime = Floating("AddTime", "", 100, out ui.addTimeTweenPos);
-		ui.bossDefeated = Floating("BossDefeated", "BOSS DEFEATED", 50, out ui.bossDefeatedTweenPos);
-		ui.bossScaped = Floating("BossEscaped", "BOSS ESCAPED", 50, out ui.bossScapedTweenPos);
-		ui.bossReward = Text("BossReward", gameplay, "EXTRA COINS", 0, 0);
+		ui.bossDefeated = Floating("BossDefeated", "", 50, out ui.bossDefeatedTweenPos);
+		ui.bossScaped = Floating("BossEscaped", "", 50, out ui.bossScapedTweenPos);
+		ui.bossReward = Text("BossReward", gameplay, "BOSS REWARD!", 0, 0);
 		ui.bossReward.color = clear;
 		Fade(ui.bossReward.gameObject, 3f, gold, clear);
 		Pop(Sprite("BossRewardShinning", ui.bossReward.gameObject, "shinning", 0, 0, typeof(UIEventRewardShinning)).gameObject, 0.5f, 0.5f);
 
-		// Boss: the warning, the preparation count and the fight's time
+		// Boss: the warning, the preparation count and the fight's time. Active in the scene so that their scripts
+		// listen from the start; the race start hides them until the boss comes.
 		GameObject eventNear = ui.eventNear = At("EventNear", gameplay, 0, 420);
 		ui.bossNearTweenPos = Slide(eventNear, 0.5f, new Vector3(0, -200, 0), Vector3.zero);
 		Text("NearEvent", eventNear, "BOSS IS NEAR", 0, 0, typeof(UINearEvent));
 		Text("NearEventMeters", eventNear, "0", 0, -30, typeof(UINearEventMeters));
-		eventNear.SetActive(false);
 		ui.eventNearAlert = Text("EventNearAlert", gameplay, "WARNING!", 0, 100);
 		Fade(ui.eventNearAlert.gameObject, 2f, Color.red, clear);
-		ui.eventNearAlert.gameObject.SetActive(false);
 		ui.eventAlertSignal = Sprite("EventAlertSignal", gameplay, "alert_signal", 0, 100);
 		Fade(ui.eventAlertSignal.gameObject, 1f, Color.red, Color.white);
 		Pop(ui.eventAlertSignal.gameObject, 1f, 2f);
@@ -365,9 +364,8 @@ public static partial class GameScene
 		ui.eventAlertLeft = Sprite("EventAlertLeft", gameplay, "alert_side", -600, 0);
 		Fade(ui.eventAlertRight.gameObject, 1f, Color.red, clear);
 		Fade(ui.eventAlertLeft.gameObject, 1f, Color.red, clear);
-		foreach (UISprite s in new[] { ui.eventAlertSignal, ui.eventAlertRight, ui.eventAlertLeft }) s.gameObject.SetActive(false);
+		Text("PreparingEvent", ui.eventAlertSignal.gameObject, "", 0, -60, typeof(UIPreparingEvent));
 		GameObject prepare = At("EventPrepare", gameplay, 0, 40);
-		Text("PreparingEvent", prepare, "BOSS IS COMING", 0, 30, typeof(UIPreparingEvent));
 		Text("PrepareTimerBossTitle", prepare, "GET READY", 0, 0, typeof(UIPrepareTimerBoss)).GetComponent<UIPrepareTimerBoss>().type = UIPrepareTimerBoss.Type.Title;
 		Text("PrepareTimerBossAmount", prepare, "", 0, -40, typeof(UIPrepareTimerBoss)).GetComponent<UIPrepareTimerBoss>().type = UIPrepareTimerBoss.Type.Amount;
 
@@ -376,7 +374,6 @@ public static partial class GameScene
 		Text("BossTimeTitle", groupBossTime, "DEFEAT THE BOSS", 0, 20);
 		Text("BossTimer", groupBossTime, "0", 0, -10, typeof(UITimerEvent));
 		BarPanel("BossTimeBarPanel", groupBossTime, 0, -40, -200, 200, typeof(UIEventTimeBarPanel));
-		groupBossTime.SetActive(false);
 
 		Button("BttTestDead", gameplay, "button_test", "DEAD", -560, -320, typeof(UITestDead));
 		Button("BttTestTurbo", gameplay, "button_test", "TURBO", -420, -320, typeof(UITestTurbo));

@@ -12,7 +12,7 @@ public static partial class GameScene
 		GameObject config = Obj("Config", null, typeof(CoreConfig), typeof(AppEventHandlerData), typeof(Database), typeof(XPSystem));
 		CoreConfig core = config.GetComponent<CoreConfig>();
 		core.players = new List<CoreConfig.PlayerData>();
-		core.checkpointTimes = new List<float> { 30, 25, 20, 15 };
+		core.checkpointTimes = new List<float> { 20, 10 };
 		core.speedTraffic = 20;
 		core.speedSlowTraffic = 10;
 		core.immuneDuration = 2;
@@ -21,9 +21,9 @@ public static partial class GameScene
 		core.themeChangeTimeMin = 40;
 		core.themeChangeTimeMax = 80;
 		core.accelPlayerFw = 20;
-		core.accelPlayerBw = 30;
+		core.accelPlayerBw = -30;
 		core.accelOpponentFw = 15;
-		core.accelOpponentBw = 20;
+		core.accelOpponentBw = -20;
 		core.superAccelOpponentFw_GameDirectionBW = 40;
 		core.metersFactor = 1;
 		core.addMetersTurbo = 100;
@@ -101,6 +101,9 @@ public static partial class GameScene
 		p.playerGameplay = Obj("Player" + n, null, typeof(Rigidbody), typeof(BoxCollider), typeof(PlayerVehicle), typeof(PlayerLegacyAnimation));
 		p.playerGameplay.layer = LayerMask.NameToLayer("Player");
 		p.playerGameplay.GetComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 3);
+		Rigidbody rb = p.playerGameplay.GetComponent<Rigidbody>();
+		rb.useGravity = false;
+		rb.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
 		GameObject model = Obj("Model", p.playerGameplay, typeof(Animation));
 		p.playerGameplay.GetComponent<PlayerLegacyAnimation>().anim = model.GetComponent<Animation>();
 		Obj("Shadow", p.playerGameplay);
@@ -122,7 +125,7 @@ public static partial class GameScene
 	static void BuildWorld()
 	{
 		Obj("Main Camera", null, typeof(Camera));
-		Obj("Core", null, typeof(Core), typeof(Gameplay), typeof(BossController), typeof(PlayerInput), typeof(SelectionInput));
+		Obj("Core", null, typeof(Core), typeof(Gameplay), typeof(BossController), typeof(PlayerInput), typeof(SelectionInput), typeof(LaneManager));
 		BuildPools();
 		BuildSelection();
 		BuildSound();

@@ -20,8 +20,14 @@ public sealed class BlockManager : MonoBehaviour
     }
 
     public List<ThemeData> themeList;
+    public float distAhead = 300;
+    public float distBehind = 50;
+    public float checkpointDistance = 500;
 
     private List<Block> blocks;
+    private List<Block> placedBlocks = new List<Block>();
+    private ThemeId currentTheme;
+    private float nextBlockZ;
     private Vector3 defaultPos = new Vector3(-1000, -1000, -1000);
 
 
@@ -50,6 +56,9 @@ public sealed class BlockManager : MonoBehaviour
         EventManager.AskForFreeBlock += askForFreeBlockHandler;
         EventManager.PlaceBlock += placeBlockHandler;
         EventManager.ReleaseBlock += releaseBlockHandler;
+        EventManager.StartRace += startRaceHandler;
+        EventManager.EndRace += endRaceHandler;
+        EventManager.ChangeTheme += changeThemeHandler;
     }
 
     private void removeListeners()
@@ -57,6 +66,18 @@ public sealed class BlockManager : MonoBehaviour
         EventManager.AskForFreeBlock -= askForFreeBlockHandler;
         EventManager.PlaceBlock -= placeBlockHandler;
         EventManager.ReleaseBlock -= releaseBlockHandler;
+        EventManager.StartRace -= startRaceHandler;
+        EventManager.EndRace -= endRaceHandler;
+        EventManager.ChangeTheme -= changeThemeHandler;
+    }
+
+    private void Update()
+    {
+        if (GameplayData.Playing && GameplayData.Player != null)
+        {
+            updateTrack(GameplayData.Player.transform.position.z);
+            updateCheckpoint(GameplayData.Player.transform.position.z);
+        }
     }
 
     private IEnumerator initializeBlocks()
@@ -129,5 +150,83 @@ public sealed class BlockManager : MonoBehaviour
         e.Block.ReleaseBlock();
         e.Block.Obj.SetActive(false);
         e.Block.Obj.transform.position = defaultPos;
+    }
+
+    // Track //
+
+    private void startRaceHandler(object sender, StartRaceEventArgs e)
+    {
+        float z = e.SelectedPlayer.transform.position.z;
+        currentTheme = GameplayData.ThemeIni;
+        nextBlockZ = z - distBehind;
+        updateTrack(z);
+
+        GameplayData.CheckpointIni = z;
+        GameplayData.CheckpointEnd = z + checkpointDistance;
+    }
+
+    private void endRaceHandler(object sender, System.EventArgs e)
+    {
+        while (placedBlocks.Count > 0)
+        {
+            releaseFirstBlock();
+        }
+    }
+
+    private void changeThemeHandler(object sender, System.EventArgs e)
+    {
+        currentTheme = (ThemeId)(((int)currentTheme + 1) % themeList.Count);
+    }
+
+    // Lays blocks from the pool ahead of the player and gives back the ones left behind.
+    private void updateTrack(float playerZ)
+    {
+        while (nextBlockZ < playerZ + distAhead)
+        {
+            Block block = EventManager.OnAskForFreeBlock(currentTheme, Random.Range(0, trackCount(currentTheme))).Obj;
+            if (block == null)
+            {
+                return;
+            }
+            block.Obj.transform.position = new Vector3(0, 0, nextBlockZ);
+            nextBlockZ += block.Length;
+            placedBlocks.Add(block);
+            EventManager.OnPlaceBlock(block);
+        }
+        while (placedBlocks.Count > 0 && placedBlocks[0].Obj.transform.position.z + placedBlocks[0].Length < playerZ - distBehind)
+        {
+            releaseFirstBlock();
+        }
+    }
+
+    private void releaseFirstBlock()
+    {
+        Block block = placedBlocks[0];
+        placedBlocks.RemoveAt(0);
+        EventManager.OnReleaseBlock(block);
+    }
+
+    private int trackCount(ThemeId theme)
+    {
+        for (int i = 0; i < themeList.Count; i++)
+        {
+            if (themeList[i].theme == theme)
+            {
+                return themeList[i].tracks.Count;
+            }
+        }
+        return 0;
+    }
+
+    // Checkpoints //
+
+    private void updateCheckpoint(float playerZ)
+    {
+        if (playerZ >= GameplayData.CheckpointEnd)
+        {
+            GameplayData.CheckpointIni = GameplayData.CheckpointEnd;
+            GameplayData.CheckpointEnd += checkpointDistance;
+            EventManager.OnCheckpointCrossing();
+        }
     }
 }

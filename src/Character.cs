@@ -65,8 +65,17 @@ public abstract class Character : MonoBehaviour
 
 	protected abstract void updateForward(ref Vector3 force);
 
+	// Pushes along x toward the target lane, with the full lateral acceleration while changing lane and the
+	// softer one to hold the lane; the lane is reached once the character stands on it.
 	protected void updateLane(ref Vector3 force)
 	{
+		float dx = newLane.Pos - transform.position.x;
+		if (IsChangingLane() && Mathf.Abs(dx) < 0.1f)
+		{
+			currentLane = newLane;
+		}
+		float accel = (IsChangingLane() ? accelChangeLaneX : accelChangeLaneEndX) * Time.fixedDeltaTime;
+		force.x = Mathf.Clamp(dx * 5f - rb.velocity.x, -accel, accel);
 	}
 	#endregion
 
