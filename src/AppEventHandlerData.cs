@@ -69,30 +69,30 @@ public class AppEventHandlerData : MonoBehaviour
 
 	private void upgradeSpeedHandler(object sender, UpgradeEventArgs e)
 	{
-		int level = Database.LoadSpeedUpgradedLevels(e.FocusedPlayer);
-		if (pay(PlayerProducts[e.FocusedPlayer].upgradeSpeedCoins[level]))
-			Database.SaveSpeedUpgradedLevels(e.FocusedPlayer, level + 1);
+		upgrade(e.FocusedPlayer, PlayerProducts[e.FocusedPlayer].upgradeSpeedCoins, Database.LoadSpeedUpgradedLevels, Database.SaveSpeedUpgradedLevels);
 	}
 
 	private void upgradeTurboHandler(object sender, UpgradeEventArgs e)
 	{
-		int level = Database.LoadTurboUpgradedLevels(e.FocusedPlayer);
-		if (pay(PlayerProducts[e.FocusedPlayer].upgradeTurboCoins[level]))
-			Database.SaveTurboUpgradedLevels(e.FocusedPlayer, level + 1);
+		upgrade(e.FocusedPlayer, PlayerProducts[e.FocusedPlayer].upgradeTurboCoins, Database.LoadTurboUpgradedLevels, Database.SaveTurboUpgradedLevels);
 	}
 
 	private void upgradeComboHandler(object sender, UpgradeEventArgs e)
 	{
-		int level = Database.LoadComboUpgradedLevels(e.FocusedPlayer);
-		if (pay(PlayerProducts[e.FocusedPlayer].upgradeComboCoins[level]))
-			Database.SaveComboUpgradedLevels(e.FocusedPlayer, level + 1);
+		upgrade(e.FocusedPlayer, PlayerProducts[e.FocusedPlayer].upgradeComboCoins, Database.LoadComboUpgradedLevels, Database.SaveComboUpgradedLevels);
 	}
 
 	private void upgradeHitHandler(object sender, UpgradeEventArgs e)
 	{
-		int level = Database.LoadHitUpgradedLevels(e.FocusedPlayer);
-		if (pay(PlayerProducts[e.FocusedPlayer].upgradeHitCoins[level]))
-			Database.SaveHitUpgradedLevels(e.FocusedPlayer, level + 1);
+		upgrade(e.FocusedPlayer, PlayerProducts[e.FocusedPlayer].upgradeHitCoins, Database.LoadHitUpgradedLevels, Database.SaveHitUpgradedLevels);
+	}
+
+	// Pays the price of the stored level and saves the next one.
+	private void upgrade(int player, int[] prices, System.Func<int, int> loadLevel, System.Action<int, int> saveLevel)
+	{
+		int level = loadLevel(player);
+		if (pay(prices[level]))
+			saveLevel(player, level + 1);
 	}
 
 	// Takes the price from the saved coins when they cover it.

@@ -12,6 +12,7 @@ public abstract class Character : MonoBehaviour
 	#region State
 	protected bool running = false;
 	protected bool smoothingPause = false;
+	private Vector3 pauseVelocity;
 
 	protected Lane currentLane = Lane.Middle;
 	protected Lane newLane = Lane.Middle;
@@ -45,13 +46,23 @@ public abstract class Character : MonoBehaviour
 
 	public abstract void EndRunningHandler(object sender, System.EventArgs e);
 
+	// A smooth pause brakes the character through its grip; a hard one stops it where it is until the resume.
 	public virtual void PauseHandler(object sender, PauseEventArgs e)
 	{
 		smoothingPause = e.SmoothPause;
+		if (!e.SmoothPause)
+		{
+			pauseVelocity = rb.velocity;
+			rb.velocity = Vector3.zero;
+		}
 	}
 
 	public virtual void ResumeHandler(object sender, System.EventArgs e)
 	{
+		if (!smoothingPause)
+		{
+			rb.velocity = pauseVelocity;
+		}
 		smoothingPause = false;
 	}
 	#endregion

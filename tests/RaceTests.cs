@@ -67,6 +67,26 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
+	public void ComingBackToTheAppPausesTheRaceForACountdown()
+	{
+		StartRace();
+		Engine.Run(1);
+		Engine.Broadcast("OnApplicationPause", true);
+		Engine.Broadcast("OnApplicationPause", false);
+		Engine.Frame(1f / 60f);
+		float z = Racer.transform.position.z;
+		int meters = GameplayData.TotalMeters;
+		Engine.Run(1.9f);
+		Assert.Equal(Gameplay.State.Pause, GameplayData.GameplayState);
+		Assert.Equal(z, Racer.transform.position.z, 2);
+		Assert.Equal(meters, GameplayData.TotalMeters);
+
+		Engine.Run(0.2f);
+		Assert.Equal(Gameplay.State.Racing, GameplayData.GameplayState);
+		Assert.True(Racer.GetComponent<Rigidbody>().velocity.z > 20);
+	}
+
+	[Fact]
 	public void TheLaneBesideEndsAtTheEdges()
 	{
 		StartGame(1);
