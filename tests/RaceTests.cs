@@ -98,6 +98,24 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
+	public void TheTrackIsLaidAheadOfThePlayerAndGivenBackBehind()
+	{
+		StartRace();
+		List<Block> laid = new List<Block>();
+		int given = 0;
+		EventManager.PlaceBlock += (s, e) => laid.Add(e.Block);
+		EventManager.ReleaseBlock += (s, e) => { laid.Remove(e.Block); given++; };
+		Engine.Run(10);
+
+		float z = Racer.transform.position.z;
+		Assert.True(given > 0);
+		Assert.All(laid, b => Assert.True(b.Obj.activeSelf && !b.Free));
+		Assert.True(laid.Max(b => b.Obj.transform.position.z + b.Length) >= z + 300);
+		Assert.True(laid.Min(b => b.Obj.transform.position.z + b.Length) >= z - 50 - 1);
+		Assert.All(laid, b => Assert.Equal(ThemeId.Theme0, b.ThemeID));
+	}
+
+	[Fact]
 	public void ReachingTheCheckpointAddsItsTimeAndMovesTheDistanceRangeOn()
 	{
 		StartRace();
