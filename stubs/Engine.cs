@@ -21,7 +21,7 @@ namespace UnityHost
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static float fixedAccumulator;
 
-		sealed class Invocation { public MonoBehaviour owner; public string name; public float time, repeat; }
+		sealed class Invocation { public MonoBehaviour owner; public string name; public float time; }
 
 		// Objects
 
@@ -222,9 +222,9 @@ namespace UnityHost
 
 		// Invoke
 
-		internal static void Invoke(MonoBehaviour mb, string name, float time, float repeat)
+		internal static void Invoke(MonoBehaviour mb, string name, float time)
 		{
-			invocations.Add(new Invocation { owner = mb, name = name, time = Time.time + time, repeat = repeat });
+			invocations.Add(new Invocation { owner = mb, name = name, time = Time.time + time });
 		}
 		internal static void CancelInvoke(MonoBehaviour mb, string name) { invocations.RemoveAll(i => i.owner == mb && (name == null || i.name == name)); }
 		internal static bool IsInvoking(MonoBehaviour mb, string name) { return invocations.Any(i => i.owner == mb && i.name == name); }
@@ -234,7 +234,7 @@ namespace UnityHost
 			foreach (Invocation i in invocations.ToArray())
 			{
 				if (i.time > Time.time + 1e-5f || !invocations.Contains(i)) continue;
-				if (i.repeat > 0) i.time += i.repeat; else invocations.Remove(i);
+				invocations.Remove(i);
 				if (!i.owner.destroyed) Call(i.owner, i.name);
 			}
 		}

@@ -19,7 +19,6 @@ public class UIRect : MonoBehaviour
 
 	public AnchorPoint leftAnchor = new AnchorPoint();
 	public AnchorPoint rightAnchor = new AnchorPoint();
-	public AnchorPoint bottomAnchor = new AnchorPoint();
 	public AnchorPoint topAnchor = new AnchorPoint();
 	public void UpdateAnchors() { }
 }
@@ -30,7 +29,6 @@ public class UIWidget : UIRect
 	public int width = 100;
 	public int height = 100;
 	public int depth;
-	public float alpha { get { return color.a; } set { color.a = value; } }
 }
 
 public class UILabel : UIWidget
@@ -46,43 +44,34 @@ public class UISprite : UIWidget
 
 public class UITexture : UIWidget
 {
-	public Texture mainTexture;
 }
 
 public class UIPanel : UIRect
 {
-	public float alpha = 1;
 	public int depth;
 }
 
 public class UIButtonColor : MonoBehaviour
 {
-	public GameObject tweenTarget;
 	public Color defaultColor = Color.white;
 	public Color hover = Color.white;
-	public Color pressed = Color.white;
 	public Color disabledColor = Color.gray;
 }
 
 public class UIButton : UIButtonColor
 {
-	public bool isEnabled { get { return enabled; } set { enabled = value; } }
 }
 
 public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 1;
 	public float delay;
-	public bool ignoreTimeScale = true;
 	float factor;
 	int direction = 1;
 
-	public float tweenFactor { get { return factor; } set { factor = Mathf.Clamp01(value); Sample(); } }
-
 	void Update()
 	{
-		float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		factor = Mathf.Clamp01(factor + (duration > 0 ? dt / duration : 1) * direction);
+		factor = Mathf.Clamp01(factor + (duration > 0 ? Time.unscaledDeltaTime / duration : 1) * direction);
 		Sample();
 		if ((direction > 0 && factor >= 1) || (direction < 0 && factor <= 0)) enabled = false;
 	}

@@ -20,8 +20,6 @@ namespace UnityEngine
 		public void Play() { isPlaying = true; time = 0; }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
-		public void UnPause() { isPlaying = true; }
-		public void PlayOneShot(AudioClip c) { }
 	}
 
 	public static class AudioListener

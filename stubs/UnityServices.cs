@@ -89,13 +89,11 @@ namespace UnityEngine
 			Directory.CreateDirectory(d);
 			return d;
 		}
-		public static void OpenURL(string url) { Console.WriteLine("URL opened: " + url); }
 	}
 
 	public static class SystemInfo
 	{
 		public static string deviceModel = "Host Device";
-		public static string deviceUniqueIdentifier = "0000";
 		public static string operatingSystem = "Android OS";
 	}
 
@@ -190,12 +188,6 @@ namespace UnityEngine
 				}
 			}
 			return layers.TryGetValue(name, out int l) ? l : -1;
-		}
-		public static int GetMask(params string[] names)
-		{
-			int mask = 0;
-			foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-			return mask;
 		}
 	}
 
