@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 using System;
 
-using PMNiceJson;
+using PellaLio;
 
 public class RateUs : MonoBehaviour
 {
@@ -20,7 +20,7 @@ public class RateUs : MonoBehaviour
         yield return www;
         try
         {
-            bool ValueExists = PMNiceJson.JsonNode.ParseJsonString(www.text).ContainsKey("results");
+            bool ValueExists = PellaLio.JsonNode.ParseJsonString(www.text).ContainsKey("results");
             Debug.Log ("Json: " + www.text + " " + ValueExists);
             JsonNode N = JsonNode.ParseJsonString(www.text);
             Debug.Log("trackID: " + N["results"][0]["trackId"].ToJsonPrettyPrintString());

@@ -8,7 +8,7 @@
  * version raises onNewVersionEvent. PlayerPrefs keep the device id, per-version update flags, last
  * check time and app version, and RecheckDataCoroutine reruns GetData periodically.
  */
-using ZenneTro;
+using PellaLio;
 using System.Text;
 using System.Security.Cryptography;
 using System;

@@ -29,7 +29,7 @@ namespace PellaLio
 		/// <summary>
 		/// Access the boxed value directly
 		/// </summary>
-		public object ValueObject { 
+		public override object ValueObject { 
 			get { return m_value;} 
 		}
 

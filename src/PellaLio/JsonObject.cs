@@ -41,7 +41,7 @@ namespace PellaLio
 		/// Gets or sets the <see cref="PellaLio.JsonNode"/> with the specified key.
 		/// </summary>
 		/// <value>The <see cref="PellaLio.JsonNode"/>.</value>
-		public JsonNode this[string key]
+		public override JsonNode this[string key]
 		{
 			// Getting a key that is absent throws KeyNotFoundException, while setting one adds it
 			// or replaces the old node.

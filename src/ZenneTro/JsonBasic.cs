@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using PellaLio;
 namespace ZenneTro
 {
 [Serializable]
@@ -11,7 +12,7 @@ public class JsonBasic :  JsonNode
         m_value = value;
      
     }
-    public object ValueObject 
+    public override object ValueObject 
      {
         get
         {
