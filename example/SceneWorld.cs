@@ -1,5 +1,6 @@
 // The scene's configuration and world: the game's settings (three characters, XP levels, products, race and boss
-// settings), the managers, the characters, the pools' prefabs, the track blocks and the selection scenery.
+// settings), the managers, the characters, the pools' prefabs, the track blocks, the selection scenery and the
+// spreadsheet data.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -129,6 +130,7 @@ public static partial class GameScene
 		BuildPools();
 		BuildSelection();
 		BuildSound();
+		BuildSpreadsheet();
 	}
 
 	static GameObject Character(string name, string layer, params Type[] components)
@@ -211,5 +213,19 @@ public static partial class GameScene
 			if (f.FieldType == typeof(AudioSource)) f.SetValue(sound, Add<AudioSource>(f.Name, sound.gameObject));
 			else if (f.FieldType == typeof(AudioSource[])) f.SetValue(sound, new[] { Add<AudioSource>(f.Name + "0", sound.gameObject), Add<AudioSource>(f.Name + "1", sound.gameObject) });
 		}
+	}
+
+	// The spreadsheet data, asked at start; SPREADSHEET_URL names the web service, else the one on this machine.
+	static void BuildSpreadsheet()
+	{
+		GameObject go = Obj("GoogleSpreadsheet", null, typeof(AlleTro.GoogleSpreadsheet), typeof(GoogleSpreadsheetTest));
+		AlleTro.GoogleSpreadsheet gss = go.GetComponent<AlleTro.GoogleSpreadsheet>();
+		gss.webServiceUrl = Environment.GetEnvironmentVariable("SPREADSHEET_URL") ?? "http://127.0.0.1:8096/";
+		gss.printDebug = true;
+		gss.updatingDataTimeout = 4;
+		gss.invalidDataRetries = 2;
+		gss.delayBetweenRetries = 1;
+		gss.onNewVersionEvent = new AlleTro.GoogleSpreadsheet.UnityEventData();
+		go.GetComponent<GoogleSpreadsheetTest>().gss1 = gss;
 	}
 }

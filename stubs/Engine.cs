@@ -267,6 +267,7 @@ namespace UnityHost
 			if (w is float t) return Time.time >= t - 1e-5f;
 			if (w is double rt) return Time.unscaledTime >= rt - 1e-5f;
 			if (w is Coroutine other) return other.done;
+			if (w is WWW www) return www.isDone;
 			return true;
 		}
 
@@ -292,7 +293,7 @@ namespace UnityHost
 				if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
 				if (y is WaitForSeconds ws) c.waitFor = Time.time + ws.seconds;
 				else if (y is WaitForSecondsRealtime wr) c.waitFor = (double)(Time.unscaledTime + wr.seconds);
-				else if (y is Coroutine) c.waitFor = y;
+				else if (y is Coroutine || y is WWW) c.waitFor = y;
 				return;
 			}
 			c.done = true;

@@ -18,4 +18,13 @@ namespace UnityEngine.SceneManagement
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	// The listeners added in code, called in order.
+	public abstract class UnityEvent<T0>
+	{
+		UnityAction<T0> listeners;
+		public void AddListener(UnityAction<T0> call) { listeners += call; }
+		public void Invoke(T0 arg0) { if (listeners != null) listeners(arg0); }
+	}
 }

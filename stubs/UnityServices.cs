@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's services: Time, Input (touches the host holds), Screen, Application (data paths
 // under UNITY_DATA_PATH, platform Android), SystemInfo, Debug (to standard output), PlayerPrefs (a plain text file
-// under the data folder), LayerMask (layers from the project's settings file) and the inspector attributes.
+// under the data folder), LayerMask (layers from the project's settings file), Resources (files shipped beside the
+// game's code), the Java bridge of an Android player (no Java here) and the inspector attributes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -81,6 +82,7 @@ namespace UnityEngine
 				return root;
 			}
 		}
+		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static string persistentDataPath { get { return Dir("files"); } }
 		public static string temporaryCachePath { get { return Dir("cache"); } }
 		static string Dir(string name)
@@ -189,6 +191,28 @@ namespace UnityEngine
 			}
 			return layers.TryGetValue(name, out int l) ? l : -1;
 		}
+	}
+
+	public class TextAsset : Object
+	{
+		public byte[] bytes;
+	}
+
+	// Assets come from the Resources folder beside the game's code: PATH.bytes loads as a TextAsset.
+	public static class Resources
+	{
+		public static Object Load(string path)
+		{
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".bytes");
+			return File.Exists(file) ? new TextAsset { name = Path.GetFileName(path), bytes = File.ReadAllBytes(file) } : null;
+		}
+	}
+
+	// No Java runs here: a static field reads as its type's default.
+	public class AndroidJavaObject
+	{
+		public AndroidJavaObject(string className, params object[] args) { }
+		public T GetStatic<T>(string fieldName) { return default(T); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
