@@ -9,7 +9,7 @@ public static partial class GameScene
 {
 	static void BuildConfig()
 	{
-		GameObject config = Obj("Config", null, typeof(CoreConfig), typeof(AppEventHandlerData), typeof(Database), typeof(XPSystem));
+		GameObject config = Obj("Config", null, typeof(CoreConfig), typeof(AppEventHandlerData), typeof(AppEventHandler), typeof(Database), typeof(XPSystem));
 		CoreConfig core = config.GetComponent<CoreConfig>();
 		core.players = new List<CoreConfig.PlayerData>();
 		core.checkpointTimes = new List<float> { 20, 10 };

@@ -1,6 +1,6 @@
 // Stand-in for the native bridge AlleTro.Bridge and AlleTro.Dialog (the phone's side): analytics, URLs and store
-// requests print one line each; no other app is installed; the store answers unpaid; the dialog takes its answer
-// from the host.
+// requests print one line each; no other app is installed; the store answers unpaid and finds nothing to restore;
+// sign-in succeeds when it is asked; the dialog takes its answer from the host.
 using System;
 using UnityEngine;
 
@@ -10,6 +10,11 @@ namespace AlleTro
 	{
 		public static event Action<string, bool> OnPackageInstalled;
 		public static event Action OnProductViewDismissed;
+		public static event Action<string> OnPurchaseSucceeded;
+		public static event Action<string, string> OnPurchaseFailed;
+		public static event Action<string> OnPurchaseRefunded;
+		public static event Action<string[]> OnPurchasesRestored;
+		public static event Action<bool> OnPlayerAuthenticated;
 
 		static string Args(params object[] args)
 		{
@@ -32,9 +37,23 @@ namespace AlleTro
 			Console.WriteLine("store product shown: " + url);
 			if (OnProductViewDismissed != null) OnProductViewDismissed();
 		}
-		public static void buyProduct(string productId) { Console.WriteLine("purchase asked: " + productId); }
-		public static void restorePurchases() { Console.WriteLine("restore purchases asked"); }
-		public static void initGameCenterManager() { Console.WriteLine("sign-in asked"); }
+		// The account pays for nothing: every purchase comes back failed.
+		public static void buyProduct(string productId)
+		{
+			Console.WriteLine("purchase asked: " + productId);
+			Console.WriteLine("purchase failed: " + productId);
+			if (OnPurchaseFailed != null) OnPurchaseFailed(productId, "payment declined");
+		}
+		public static void restorePurchases()
+		{
+			Console.WriteLine("restore purchases asked");
+			if (OnPurchasesRestored != null) OnPurchasesRestored(new string[0]);
+		}
+		public static void initGameCenterManager()
+		{
+			Console.WriteLine("sign-in asked");
+			if (OnPlayerAuthenticated != null) OnPlayerAuthenticated(true);
+		}
 		public static void showLeaderboard(string id) { Console.WriteLine("leaderboard shown: " + id); }
 		public static void reportScore(double score, string leaderboardId) { Console.WriteLine("score reported: " + Args(score, leaderboardId)); }
 		public static void UnlockAchievement(string id) { Console.WriteLine("achievement unlocked: " + id); }
