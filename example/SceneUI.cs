@@ -228,7 +228,8 @@ public static partial class GameScene
 		sound.iconOn = Sprite("IconSoundOn", bttSound, "icon_sound_on", 0, 0);
 		sound.iconOff = Sprite("IconSoundOff", bttSound, "icon_sound_off", 0, 0);
 		ui.bttLeaderboard = Button("BttLeaderboard", window, "button_round", null, -84.4f, 0, typeof(UILeaderboard));
-		ui.bttRateUs = Button("BttRateUs", window, "button_round", "RATE US", 102.6f, 0);
+		ui.bttRateUs = Button("BttRateUs", window, "button_round", "RATE US", 102.6f, 0, typeof(RateUs));
+		ui.bttRateUs.GetComponent<UIButton>().onClick.Add(new EventDelegate(ui.bttRateUs.GetComponent<RateUs>(), "OpenShop"));
 		ui.bttRestore = Button("BttRestore", window, "button_round", "RESTORE", 280, 0, typeof(UIRestore));
 		Button("BttCloseOptions", window, "button_close", null, 300, 150, typeof(UICloseOptions));
 		Text("Version", window, "v", 0, -150, typeof(UIVersion));

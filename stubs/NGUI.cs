@@ -1,5 +1,7 @@
 // Stand-in for NGUI, the UI toolkit from the asset store: widgets keep their values (text, colour, fill, anchors,
-// enabled), tweens step toward their end each frame, and a tap reaches a button as an OnClick message (host).
+// enabled), tweens step toward their end each frame, and a tap reaches a button as an OnClick message (host), which
+// an enabled button passes to the methods hooked to its onClick.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIRect : MonoBehaviour
@@ -58,8 +60,32 @@ public class UIButtonColor : MonoBehaviour
 	public Color disabledColor = Color.gray;
 }
 
+// A method of a behaviour, hooked in the inspector.
+public class EventDelegate
+{
+	MonoBehaviour target;
+	string methodName;
+
+	public EventDelegate(MonoBehaviour target, string methodName)
+	{
+		this.target = target;
+		this.methodName = methodName;
+	}
+
+	public static void Execute(List<EventDelegate> list)
+	{
+		foreach (EventDelegate d in list) UnityHost.Engine.Call(d.target, d.methodName);
+	}
+}
+
 public class UIButton : UIButtonColor
 {
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	void OnClick()
+	{
+		if (enabled) EventDelegate.Execute(onClick);
+	}
 }
 
 public abstract class UITweener : MonoBehaviour

@@ -105,6 +105,8 @@ namespace UnityEngine
 		public static void LogWarning(object message) { Console.WriteLine(message); }
 		public static void LogError(object message) { Console.WriteLine(message); }
 		public static void LogException(Exception e) { Console.WriteLine(e); }
+		// A release build, as the store ships it.
+		public static bool isDebugBuild { get { return false; } }
 	}
 
 	// Kept as "type key=value" lines in a file under the data folder: read at start, written on Save.

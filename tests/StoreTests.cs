@@ -182,6 +182,8 @@ public class StoreTests : GameTest
 		Click("BttOptions");
 		Assert.True(UIManager.Instance.IsPanelOptions());
 		Assert.Equal("v1.0", Text("Version"));
+		Click("BttRateUs");
+		Assert.Equal(1, Count("URL opened: https://play.google.com/store/apps/details?id=com.game.racing"));
 
 		Click("BttFacebook");
 		Assert.True(UIManager.Instance.SocialNetworkReward);
