@@ -49,13 +49,16 @@ public class SpreadsheetTests : GameTest, IDisposable
 	static string CacheFile { get { return Path.Combine(GoogleSpreadsheet.GetTempPath(), "data.dat"); } }
 	static GoogleSpreadsheet SceneSheet { get { return UnityEngine.Object.FindObjectOfType<GoogleSpreadsheet>(); } }
 
-	// Runs frames while real time passes, so that the service's answers come in, until done or the game time is up.
+	// Runs frames at 60 a second of real time, as the example does, so that the service's answers come in on the
+	// game's clock, until done or the time is up.
 	bool Until(Func<bool> done, float seconds = 10)
 	{
-		for (float t = 0; t < seconds && !done(); t += 1f / 60f)
+		Stopwatch clock = Stopwatch.StartNew();
+		for (int n = 1; n <= seconds * 60 && !done(); n++)
 		{
 			Engine.Frame(1f / 60f);
-			Thread.Sleep(5);
+			double wait = n / 60.0 - clock.Elapsed.TotalSeconds;
+			if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
 		}
 		return done();
 	}
