@@ -1,6 +1,7 @@
 // The game's start: builds the scene, runs frames at 60 per second of real time and reads the host's commands
 // from standard input, one a line (see README).
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
@@ -43,6 +44,12 @@ public static class Program
 		return words.Length > i ? float.Parse(words[i], CultureInfo.InvariantCulture) : otherwise;
 	}
 
+	static IEnumerator ForceCrash()
+	{
+		Reports.Reports.ForceCrash();
+		yield break;
+	}
+
 	static void Command(string[] words)
 	{
 		nextFrame = Math.Max(nextFrame, clock.Elapsed.TotalSeconds);
@@ -73,6 +80,13 @@ public static class Program
 				break;
 			case "dialog":
 				if (!AlleTro.Dialog.Answer(words[1] == "yes")) Console.WriteLine("no dialog open");
+				break;
+			case "crumb":
+				Reports.BreadCrumbsReport.Log(string.Join(" ", words, 1, words.Length - 1));
+				break;
+			case "crash":
+				// The game's forced crash, run in a coroutine as a script would: the engine logs what it throws.
+				ReportsGameObjectSingleton.GetComponent().StartCoroutine(ForceCrash());
 				break;
 			default:
 				Console.WriteLine("unknown command: " + string.Join(" ", words));

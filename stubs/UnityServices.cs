@@ -62,6 +62,8 @@ namespace UnityEngine
 	}
 
 	public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, OSXEditor, LinuxPlayer }
+	public enum SystemLanguage { English, Unknown }
+	public enum LogType { Error, Assert, Warning, Log, Exception }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
@@ -70,6 +72,12 @@ namespace UnityEngine
 		public static bool isPlaying = true;
 		public static string version = "1.0";
 		public static string bundleIdentifier = "com.game.racing";
+		public static string productName = "Racing";
+		public static string unityVersion = "5.6.0f3";
+		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		public static event LogCallback logMessageReceived;
+		internal static void Logged(object message, string stackTrace, LogType type) { logMessageReceived?.Invoke(Convert.ToString(message), stackTrace, type); }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string dataRoot
@@ -89,6 +97,11 @@ namespace UnityEngine
 			Directory.CreateDirectory(d);
 			return d;
 		}
+		// A blank image of the screen's size; a relative name lies under persistentDataPath, as on a phone.
+		public static void CaptureScreenshot(string filename)
+		{
+			File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new Texture2D(Screen.width, Screen.height).EncodeToPNG());
+		}
 	}
 
 	public static class SystemInfo
@@ -97,12 +110,13 @@ namespace UnityEngine
 		public static string operatingSystem = "Android OS";
 	}
 
+	// Prints each message and passes it to Application.logMessageReceived, as Unity's log does.
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
-		public static void LogError(object message) { Console.WriteLine(message); }
-		public static void LogException(Exception e) { Console.WriteLine(e); }
+		public static void Log(object message) { Console.WriteLine(message); Application.Logged(message, "", LogType.Log); }
+		public static void LogWarning(object message) { Console.WriteLine(message); Application.Logged(message, "", LogType.Warning); }
+		public static void LogError(object message) { Console.WriteLine(message); Application.Logged(message, "", LogType.Error); }
+		public static void LogException(Exception e) { Console.WriteLine(e); Application.Logged(e.GetType().Name + ": " + e.Message, e.StackTrace, LogType.Exception); }
 	}
 
 	// Kept as "type key=value" lines in a file under the data folder: read at start, written on Save.

@@ -46,8 +46,13 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, (WWWForm)null) { }
 
+		// The report server's fixed address in the game; REPORTS_SERVER_URL names the local server that takes its place.
+		const string ReportsServer = "https://reports.example";
+
 		public WWW(string url, WWWForm form)
 		{
+			string local = Environment.GetEnvironmentVariable("REPORTS_SERVER_URL");
+			if (!string.IsNullOrEmpty(local) && url.StartsWith(ReportsServer)) url = local + url.Substring(ReportsServer.Length);
 			task = Task.Run(() => Fetch(url, form));
 		}
 

@@ -10,6 +10,16 @@ using Unity.IL2CPP.CompilerServices;
 namespace Unity.IL2CPP.CompilerServices
 {
 	/// <summary>
+	/// The checks the IL2CPP compiler can leave out of a class, method or property.
+	/// </summary>
+	public enum Option
+	{
+		NullChecks = 1,
+		ArrayBoundsChecks = 2,
+		DivideByZeroChecks = 3
+	}
+
+	/// <summary>
 	/// AllowMultiple lets one target carry several of these attributes, and Inherited = false keeps
 	/// them off derived classes and overriding members.
 	/// </summary>
