@@ -20,7 +20,7 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", DataPath);
 		Engine.Reset();
 		// A scene loads once in the game: listeners that objects add in Awake and never remove go with the process.
-		foreach (Type t in new[] { typeof(EventManager), typeof(AlleTro.Bridge) })
+		foreach (Type t in new[] { typeof(EventManager), typeof(AlleTro.Bridge), typeof(Application) })
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 				if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 		GameplayData.GameplayState = Gameplay.State.Offgame;
