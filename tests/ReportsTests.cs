@@ -34,16 +34,18 @@ public class ReportsTests : GameTest
 		Program.Main();
 	}
 
-	// The report server on a free port of this machine, with the game pointed at it; disposed, the port stays shut.
-	ReportServer Server(bool up = true)
+	// Points the game's report address at a free port of this machine, where nothing listens yet.
+	static int LocalPort()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 		Environment.SetEnvironmentVariable("REPORTS_SERVER_URL", "http://127.0.0.1:" + port);
-		return up ? new ReportServer(Forms, port) : null;
+		return port;
 	}
+
+	ReportServer Server() { return new ReportServer(Forms, LocalPort()); }
 
 	// A crash report as the engine leaves it after a crash.
 	string LeaveCrashReport()
@@ -126,7 +128,7 @@ public class ReportsTests : GameTest
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Run("crumb race started", "crash");
 		LeaveCrashReport();
-		Server(false);
+		LocalPort();
 		Run("wait 1");
 		Assert.Contains("[REPORTS] last report not sent", Output);
 		foreach (string file in Files) Assert.True(File.Exists(Data(file)), file);
