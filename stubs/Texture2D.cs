@@ -37,10 +37,11 @@ namespace UnityEngine
 				if (codec == null) return false;
 				using SKBitmap bitmap = SKBitmap.Decode(codec);
 				Resize(bitmap.Width, bitmap.Height);
+				SKColor[] colors = bitmap.Pixels;
 				for (int y = 0; y < height; y++)
 					for (int x = 0; x < width; x++)
 					{
-						SKColor c = bitmap.GetPixel(x, height - 1 - y);
+						SKColor c = colors[(height - 1 - y) * width + x];
 						pixels[y * width + x] = new Color(c.Red / 255f, c.Green / 255f, c.Blue / 255f, c.Alpha / 255f);
 					}
 				return true;
@@ -57,12 +58,14 @@ namespace UnityEngine
 		{
 			using (SKBitmap bitmap = new SKBitmap(width, height, SKColorType.Rgba8888, SKAlphaType.Unpremul))
 			{
+				SKColor[] colors = new SKColor[width * height];
 				for (int y = 0; y < height; y++)
 					for (int x = 0; x < width; x++)
 					{
 						Color c = pixels[y * width + x];
-						bitmap.SetPixel(x, height - 1 - y, new SKColor(Byte(c.r), Byte(c.g), Byte(c.b), Byte(c.a)));
+						colors[(height - 1 - y) * width + x] = new SKColor(Byte(c.r), Byte(c.g), Byte(c.b), Byte(c.a));
 					}
+				bitmap.Pixels = colors;
 				using (SKData data = bitmap.Encode(format, quality)) return data.ToArray();
 			}
 		}

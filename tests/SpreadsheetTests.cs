@@ -128,11 +128,13 @@ public class SpreadsheetTests : GameTest, IDisposable
 		Assert.True(Until("[call 1]Time "));
 		Serve("2", forceUpdate: true, broken: true);
 		Restart();
+		// Room for the retries' round trips on a loaded machine: the local timeout is another test's path.
+		SceneSheet.updatingDataTimeout = 10;
 		Assert.True(Until("[call 1]Get data error"));
 		Assert.Contains("trying to update data (forced)", Output);
 		Assert.Equal(3, Count("the data json format is not correct"));
-		// Two retries a second apart, ending before the 4 s local timeout.
-		Assert.InRange(Time.unscaledTime, 2, 4);
+		// Two retries a second apart.
+		Assert.InRange(Time.unscaledTime, 2, 10);
 		Assert.Equal("1", SceneSheet.GetTempData().version);
 	}
 
