@@ -8,6 +8,8 @@ using Object = UnityEngine.Object;
 
 public static partial class GameScene
 {
+	static BossFloatingText bossText;
+
 	static void BuildUI()
 	{
 		// A widget object at a local position, active unless told otherwise.
@@ -368,6 +370,13 @@ public static partial class GameScene
 		GameObject prepare = At("EventPrepare", gameplay, 0, 40);
 		Text("PrepareTimerBossTitle", prepare, "GET READY", 0, 0, typeof(UIPrepareTimerBoss)).GetComponent<UIPrepareTimerBoss>().type = UIPrepareTimerBoss.Type.Title;
 		Text("PrepareTimerBossAmount", prepare, "", 0, -40, typeof(UIPrepareTimerBoss)).GetComponent<UIPrepareTimerBoss>().type = UIPrepareTimerBoss.Type.Amount;
+
+		// The boss's name floats over it, seen through the world camera and placed through the UI camera (one pixel a
+		// unit); it waits out of view until a boss comes.
+		bossText = Text("BossFloatingText", gameplay, "BOSS", 0, 1000, typeof(BossFloatingText)).GetComponent<BossFloatingText>();
+		bossText.uiCamera = Add<Camera>("UI Camera", root);
+		bossText.uiCamera.orthographic = true;
+		bossText.uiCamera.orthographicSize = 360;
 
 		GameObject groupBossTime = ui.groupBossTime = At("GroupBossTime", gameplay, 0, 420);
 		ui.groupBossTimeTweenPos = Slide(groupBossTime, 0.5f, new Vector3(0, -120, 0), Vector3.zero);

@@ -98,14 +98,21 @@ public static partial class GameScene
 		p.hit.hitDurationInc = -0.2f;
 		foreach (CoreConfig.Upgrade u in new[] { p.speed.upgrade, p.turbo.upgrade, p.combo.upgrade, p.hit.upgrade }) u.maxUpgradeableLevel = maxLevel;
 
-		p.playerGameplay = Obj("Player" + n, null, typeof(Rigidbody), typeof(BoxCollider), typeof(PlayerVehicle), typeof(PlayerLegacyAnimation));
+		p.playerGameplay = Obj("Player" + n, null, typeof(Rigidbody), typeof(BoxCollider), typeof(PlayerVehicle));
 		p.playerGameplay.layer = LayerMask.NameToLayer("Player");
 		p.playerGameplay.GetComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 3);
 		Rigidbody rb = p.playerGameplay.GetComponent<Rigidbody>();
 		rb.useGravity = false;
 		rb.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
-		GameObject model = Obj("Model", p.playerGameplay, typeof(Animation));
-		p.playerGameplay.GetComponent<PlayerLegacyAnimation>().anim = model.GetComponent<Animation>();
+		GameObject model = Obj("Model", p.playerGameplay);
+		// The second character's model has a Mecanim controller, the others legacy clips.
+		if (n == 1) p.playerGameplay.AddComponent<PlayerMecanimAnimation>().anim = model.AddComponent<Animator>();
+		else
+		{
+			Animation anim = p.playerGameplay.AddComponent<PlayerLegacyAnimation>().anim = model.AddComponent<Animation>();
+			foreach (string clip in new[] { "Run", "SlipSteam", "Hit", "Turbo", "TimeOut", "Dead", "Jump" })
+				anim.clips.Add(new AnimationClip { name = clip, length = clip == "Hit" ? 0.8f : 1 });
+		}
 		Obj("Shadow", p.playerGameplay);
 		Obj("Wheel", model, typeof(WheelGameplay)).GetComponent<WheelGameplay>().characterRigidbody = p.playerGameplay.GetComponent<Rigidbody>();
 
@@ -124,7 +131,8 @@ public static partial class GameScene
 
 	static void BuildWorld()
 	{
-		Obj("Main Camera", null, typeof(Camera));
+		bossText.worldCamera = Obj("Main Camera", null, typeof(Camera)).GetComponent<Camera>();
+		bossText.worldCamera.transform.position = new Vector3(0, 4, -8);
 		Obj("Core", null, typeof(Core), typeof(Gameplay), typeof(BossController), typeof(PlayerInput), typeof(SelectionInput), typeof(LaneManager));
 		BuildPools();
 		BuildSelection();
@@ -175,7 +183,11 @@ public static partial class GameScene
 		{
 			BlockManager.ThemeData t = new BlockManager.ThemeData { theme = theme, tracks = new List<BlockManager.ThemeData.TrackData>() };
 			for (int i = 0; i < 2; i++)
-				t.tracks.Add(new BlockManager.ThemeData.TrackData { prefab = Prefab("Block_" + theme + "_" + i), amount = 3, length = 100 });
+			{
+				GameObject block = Prefab("Block_" + theme + "_" + i);
+				Obj("Beacon", block, typeof(MeshRenderer), typeof(FlashingLights));
+				t.tracks.Add(new BlockManager.ThemeData.TrackData { prefab = block, amount = 3, length = 100 });
+			}
 			blocks.themeList.Add(t);
 		}
 	}
@@ -194,6 +206,8 @@ public static partial class GameScene
 		SelectionManager selection = Obj("SelectionManager", null, typeof(SelectionManager)).GetComponent<SelectionManager>();
 		selection.selectionScenaryLand = Obj("SelectionScenaryLand", selection.gameObject);
 		selection.selectionScenaryAir = Obj("SelectionScenaryAir", selection.gameObject);
+		FlashingLightsGroup lights = Add<FlashingLightsGroup>("Lights", selection.selectionScenaryLand);
+		lights.renderers = new[] { Add<MeshRenderer>("Lamp0", lights.gameObject), Add<MeshRenderer>("Lamp1", lights.gameObject), Add<MeshRenderer>("Lamp2", lights.gameObject) };
 		selection.selectionBlocksLand = new List<GameObject>();
 		selection.selectionBlocksAir = new List<GameObject>();
 		for (int i = 0; i < 3; i++)
@@ -203,13 +217,22 @@ public static partial class GameScene
 		}
 	}
 
+	// A source for each sound, with a one-second clip; the music, the engine idles and the ramp's loop play on.
 	static void BuildSound()
 	{
 		SoundManager sound = Obj("SoundManager", null, typeof(SoundManager)).GetComponent<SoundManager>();
+		AudioSource Source(string name)
+		{
+			AudioSource a = Add<AudioSource>(name, sound.gameObject);
+			a.clip = new AudioClip { name = name, length = 1 };
+			a.loop = name == "music" || name.StartsWith("idle") || name == "rampIdle";
+			a.volume = name == "idle" ? 0.6f : 1;
+			return a;
+		}
 		foreach (System.Reflection.FieldInfo f in typeof(SoundManager).GetFields())
 		{
-			if (f.FieldType == typeof(AudioSource)) f.SetValue(sound, Add<AudioSource>(f.Name, sound.gameObject));
-			else if (f.FieldType == typeof(AudioSource[])) f.SetValue(sound, new[] { Add<AudioSource>(f.Name + "0", sound.gameObject), Add<AudioSource>(f.Name + "1", sound.gameObject) });
+			if (f.FieldType == typeof(AudioSource)) f.SetValue(sound, Source(f.Name));
+			else if (f.FieldType == typeof(AudioSource[])) f.SetValue(sound, new[] { Source(f.Name + "0"), Source(f.Name + "1") });
 		}
 	}
 }

@@ -15,11 +15,19 @@ namespace UnityEngine
 		public bool loop;
 		public bool mute;
 		public bool playOnAwake;
-		public bool isPlaying;
-		public float time;
-		public void Play() { isPlaying = true; time = 0; }
-		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
+		[NonSerialized] float started = -1;
+		// A source plays its clip to the end at its pitch, or on and on when it loops; without a clip it plays nothing.
+		public bool isPlaying
+		{
+			get { return started >= 0 && clip != null && (loop || (Time.time - started) * Mathf.Abs(pitch) < clip.length); }
+		}
+		// The sound that would be heard: one line a play.
+		public void Play()
+		{
+			started = Time.time;
+			if (clip != null) Console.WriteLine("sound " + name + (AudioListener.pause ? " (listener paused)" : ""));
+		}
+		public void Stop() { started = -1; }
 	}
 
 	public static class AudioListener
@@ -32,23 +40,31 @@ namespace UnityEngine
 
 	public class AnimationState { public string name; public float speed = 1; public float length = 1; }
 
+	// Legacy animation: the clip played or cross-faded last plays on (a character's clips loop), each clip keeping its
+	// own state and speed; a clip the component does not hold has no state and does not play.
 	public class Animation : Behaviour
 	{
 		public List<AnimationClip> clips = new List<AnimationClip>();
-		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		[NonSerialized] Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		[NonSerialized] string playing;
 		public AnimationState this[string name]
 		{
 			get
 			{
-				if (!states.TryGetValue(name, out AnimationState s)) states[name] = s = new AnimationState { name = name };
+				AnimationClip clip = GetClip(name);
+				if (clip == null) return null;
+				if (!states.TryGetValue(name, out AnimationState s)) states[name] = s = new AnimationState { name = name, length = clip.length };
 				return s;
 			}
 		}
-		public string playing;
 		public bool IsPlaying(string name) { return playing == name; }
-		public bool Play(string name) { playing = name; return true; }
-		public void CrossFade(string name) { playing = name; }
-		public void Stop() { playing = null; }
+		public bool Play(string name)
+		{
+			if (GetClip(name) == null) return false;
+			playing = name;
+			return true;
+		}
+		public void CrossFade(string name) { Play(name); }
 		public AnimationClip GetClip(string name)
 		{
 			foreach (AnimationClip c in clips) if (c.name == name) return c;
@@ -86,15 +102,27 @@ namespace UnityEngine
 	{
 		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
 		public int cullingMask = -1;
-		// A plain projection: the camera looks down +z and the viewport spans 20 x 20 units around it.
+		public bool orthographic;
+		public float orthographicSize = 5;
+		public float fieldOfView = 60;
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
+
+		// Half the height the view spans at a distance in front of the camera.
+		float HalfHeight(float distance)
+		{
+			return orthographic ? orthographicSize : distance * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+		}
+		// Viewport: (0,0) bottom left to (1,1) top right; z is the distance in front of the camera.
 		public Vector3 WorldToViewportPoint(Vector3 p)
 		{
-			Vector3 d = p - transform.position;
-			return new Vector3(0.5f + d.x / 20f, 0.5f + d.y / 20f, d.z);
+			Vector3 d = transform.InverseTransformPoint(p);
+			float h = HalfHeight(d.z);
+			return new Vector3(0.5f + d.x / (2 * h * aspect), 0.5f + d.y / (2 * h), d.z);
 		}
 		public Vector3 ViewportToWorldPoint(Vector3 v)
 		{
-			return transform.position + new Vector3((v.x - 0.5f) * 20f, (v.y - 0.5f) * 20f, v.z);
+			float h = HalfHeight(v.z);
+			return transform.TransformPoint(new Vector3((v.x - 0.5f) * 2 * h * aspect, (v.y - 0.5f) * 2 * h, v.z));
 		}
 	}
 }
