@@ -44,7 +44,7 @@ public static partial class GameScene
 		{
 			BossPriority = 1, BossOdds = 0.3f, BossOddsDec = 0.1f, BossNearDistMin = 300, BossNearDistMax = 500,
 			BossDistToEventMin = 200, BossDistToEventMax = 300, BossDuration = 30, BossDistToPlayer = 20,
-			BossApproachingSpeedDec = 5, BossChangeReductorOddsMin = 0.2f, BossChangeReductorOddsMax = 0.5f,
+			BossApproachingSpeedDec = 0.1f, BossChangeReductorOddsMin = 0.2f, BossChangeReductorOddsMax = 0.5f,
 			BossReductiveDuration = 5, BossReductiveSpeedInc = 5, BossReductiveSpeedDec = 5, BossCoinsReward = 100,
 			BossTimeReward = 10
 		};

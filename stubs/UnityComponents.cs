@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's audio, animation, rendering and physics components. They keep their state
-// (playing, volume, pitch, animator bools and speed, clip lengths, enabled) and draw or play nothing.
+// (playing, volume, pitch, animator bools and speed, clip lengths, enabled) and draw nothing; a sound played
+// prints a line instead of being heard.
 using System;
 using System.Collections.Generic;
 
