@@ -191,7 +191,7 @@ public class SoundManager : MonoBehaviour
     }
 
     private void loadingHandler(object sender, LoadingEventArgs e) {
-        loading = e.Progress;
+        loading += e.Progress;
     }
 
     private void unlockPlayerHandler(object sender, UnlockPlayerEventArgs e)

@@ -49,6 +49,15 @@ public class SoundTests : GameTest
 	}
 
 	[Fact]
+	public void UnlockingACharacterOnceLoadedPlaysTheBuySound()
+	{
+		StartGame();
+		Click("BttPlay");
+		Assert.True(Database.LoadUnlockPlayer(0));
+		Assert.True(Sound.buy.isPlaying);
+	}
+
+	[Fact]
 	public void ARaceSoundsItsStartCheckpointTimeOutSaveMeAndTheScoreInTurn()
 	{
 		SavedPrefs("int Player_0=1", "int TutorialDone=1");
