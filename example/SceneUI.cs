@@ -204,7 +204,14 @@ public static partial class GameScene
 		ui.bttFacebook = Button("BttFacebook", select, "button_facebook", null, -286, -200, typeof(UIFacebook));
 		ui.bttTwitter = Button("BttTwitter", select, "button_twitter", null, -101.9f, -200, typeof(UITwitter));
 		ui.bttGoogle = Button("BttGoogle", select, "button_google", null, 85.8f, -200, typeof(UIGoogle));
-		ui.bttCrossPromotion = Button("BttCrossPromotion", select, "button_more_games", null, -560, -320);
+		// The more games button shows the promoted game's icon, from the promotions the Parse server holds
+		ui.bttCrossPromotion = Button("BttCrossPromotion", select, "button_more_games", null, -560, -320, typeof(CrossPromotion));
+		CrossPromotion crossPromotion = ui.bttCrossPromotion.GetComponent<CrossPromotion>();
+		crossPromotion.crossPromotion = ui.bttCrossPromotion.GetComponent<UISprite>();
+		crossPromotion.crossPromotionTexture = Texture("CrossPromotionIcon", ui.bttCrossPromotion, Color.white);
+		crossPromotion.crossPromotionTexture.gameObject.AddComponent<UICrossPromotion>();
+		crossPromotion.crossPromotionTexture.gameObject.AddComponent<BoxCollider>();
+		Parse.ParseServer.DataFile = System.IO.Path.Combine(AppContext.BaseDirectory, "CrossPromotion", "promotions.json");
 		ui.bttGift = Button("BttGift", select, "button_gift", null, -440, -320);
 		ui.iconGiftGoogle = Sprite("IconGiftGoogle", ui.bttGift, "icon_google", 20, 20).gameObject;
 		ui.bttUnlockAll = Button("BttUnlockAll", select, "button_store", "UNLOCK ALL", 300, -320, typeof(UIUnlockAll));

@@ -44,6 +44,7 @@ public class UISprite : UIWidget
 
 public class UITexture : UIWidget
 {
+	public Texture mainTexture;
 }
 
 public class UIPanel : UIRect

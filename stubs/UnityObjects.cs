@@ -17,6 +17,7 @@ namespace UnityEngine
 		[NonSerialized] string objName = "";
 
 		public virtual string name { get { return objName; } set { objName = value; } }
+		public HideFlags hideFlags;
 		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object o) { return base.Equals(o); }
@@ -298,4 +299,5 @@ namespace UnityEngine
 	}
 
 	public enum Space { World, Self }
+	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, DontSaveInBuild = 16 }
 }

@@ -23,6 +23,9 @@ public abstract class GameTest : IDisposable
 		foreach (Type t in new[] { typeof(EventManager), typeof(AlleTro.Bridge) })
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 				if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+		// The cross promotions make their cache folder once a process; each test has its own data folder.
+		foreach (FieldInfo f in typeof(AlleTro.CrossPromotionsController).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+			f.SetValue(null, f.FieldType == typeof(bool) ? false : null);
 		GameplayData.GameplayState = Gameplay.State.Offgame;
 		Console.SetOut(output);
 	}

@@ -213,9 +213,9 @@ namespace AlleTro
                         if (promotions.rawList.Count > 0)
                         {
                             // Generate the Promotion Cache Expiration Date
-                            SavePromotionsCacheExpirationDate(promotionTag + promotionType, DateTime.UtcNow.AddHours(promotionTime));
+                            SavePromotionsCacheExpirationDate(promotionTag, DateTime.UtcNow.AddHours(promotionTime));
                             // Save the Cache Promotion
-                            SavePromotionsCache(promotionTag + promotionType, promotions);
+                            SavePromotionsCache(promotionTag, promotions);
 
                             callBack(promotions);
                         }
