@@ -205,7 +205,9 @@ public static partial class GameScene
 		ui.bttTwitter = Button("BttTwitter", select, "button_twitter", null, -101.9f, -200, typeof(UITwitter));
 		ui.bttGoogle = Button("BttGoogle", select, "button_google", null, 85.8f, -200, typeof(UIGoogle));
 		ui.bttCrossPromotion = Button("BttCrossPromotion", select, "button_more_games", null, -560, -320);
-		ui.bttGift = Button("BttGift", select, "button_gift", null, -440, -320);
+		ui.bttGift = Button("BttGift", select, "button_gift", null, -440, -320, typeof(UIGift));
+		// The RevMob SDK's listener: the gift's link and the rewarded videos answer to it
+		Obj("RevMob", null, typeof(RevMobAds)).GetComponent<RevMobAds>().androidAppId = "racing-android";
 		ui.iconGiftGoogle = Sprite("IconGiftGoogle", ui.bttGift, "icon_google", 20, 20).gameObject;
 		ui.bttUnlockAll = Button("BttUnlockAll", select, "button_store", "UNLOCK ALL", 300, -320, typeof(UIUnlockAll));
 		ui.bttNoAds = Button("BttNoAds", select, "button_store", "NO ADS", 440, -320, typeof(UINoAds));
@@ -395,6 +397,7 @@ public static partial class GameScene
 		UISaveMeBoss saveBoss = Add<UISaveMeBoss>("SaveMeBoss", saveMe);
 		saveBoss.elements = SaveMeInfo("SaveMeBoss", "METERS TO REACH THE BOSS", -160, out saveBoss.amount);
 		Button("BttGiveUp", saveMe, "button_give_up", "NO, THANKS", 0, -280, typeof(UILoser));
+		Button("BttContinueRace", saveMe, "button_video", "CONTINUE", 0, -200, typeof(UIContinueRace));
 
 		// Score
 		ui.backScore = Texture("BackScore", score, shadow).gameObject;
@@ -423,6 +426,7 @@ public static partial class GameScene
 		Row(total, "ScoreTotal", "TOTAL", 0, typeof(UIScoreTotal));
 		Sprite("ScoreCoinsIcon", total, "icon_coin", 250, 0);
 		Text("ScoreCoins", total, "0", 320, 0, typeof(UIScoreCoins));
+		Button("BttCoinsx2", total, "button_video", "x2", 420, 0, typeof(UICoinsx2));
 		// Experience won in the race, with the reward reached
 		GameObject NextRewardType(string name, GameObject parent, UIScreen screen, float x, float y)
 		{

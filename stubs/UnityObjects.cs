@@ -17,6 +17,7 @@ namespace UnityEngine
 		[NonSerialized] string objName = "";
 
 		public virtual string name { get { return objName; } set { objName = value; } }
+		public HideFlags hideFlags;
 		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object o) { return base.Equals(o); }
@@ -48,6 +49,9 @@ namespace UnityEngine
 			return null;
 		}
 	}
+
+	[Flags]
+	public enum HideFlags { None = 0, HideInHierarchy = 1, DontSaveInBuild = 16 }
 
 	public sealed class GameObject : Object
 	{

@@ -18,6 +18,8 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", DataPath);
+		Environment.SetEnvironmentVariable("REVMOB_NO_FILL", null);
+		Environment.SetEnvironmentVariable("ADMOB_NO_FILL", null);
 		Engine.Reset();
 		// A scene loads once in the game: listeners that objects add in Awake and never remove go with the process.
 		foreach (Type t in new[] { typeof(EventManager), typeof(AlleTro.Bridge) })
