@@ -28,14 +28,14 @@ public class RevMob
 		return session;
 	}
 
-	public RevMobLink CreateLink(string placementId = null)
+	public RevMobLink CreateLink()
 	{
-		return new Link(this, placementId);
+		return new Link(this);
 	}
 
-	public RevMobFullscreen CreateRewardedVideo(string placementId = null)
+	public RevMobFullscreen CreateRewardedVideo()
 	{
-		RewardedVideo video = new RewardedVideo(this, placementId);
+		RewardedVideo video = new RewardedVideo(this);
 		report(0, "Fullscreen", video.loaded ? "RewardedVideoLoaded" : "RewardedVideoNotCompletelyLoaded");
 		return video;
 	}
@@ -56,12 +56,10 @@ public class RevMob
 	class Link : RevMobLink
 	{
 		readonly RevMob session;
-		readonly string placement;
 
-		public Link(RevMob session, string placement)
+		public Link(RevMob session)
 		{
 			this.session = session;
-			this.placement = placement;
 		}
 
 		public override void Open()
@@ -71,7 +69,7 @@ public class RevMob
 				session.report(0, "Link", "AdDidFail");
 				return;
 			}
-			Console.WriteLine("RevMob link opened: " + (placement ?? "default"));
+			Console.WriteLine("RevMob link opened");
 			session.report(0, "Link", "AdDisplayed", "UserClickedInTheAd");
 		}
 
@@ -81,14 +79,12 @@ public class RevMob
 	class RewardedVideo : RevMobFullscreen
 	{
 		readonly RevMob session;
-		readonly string placement;
 		public bool loaded = !NoFill;
 		Coroutine playing;
 
-		public RewardedVideo(RevMob session, string placement)
+		public RewardedVideo(RevMob session)
 		{
 			this.session = session;
-			this.placement = placement;
 		}
 
 		public override void Show() { ShowRewardedVideo(); }
@@ -99,7 +95,7 @@ public class RevMob
 		{
 			if (!loaded) return;
 			loaded = false;
-			Console.WriteLine("RevMob rewarded video playing: " + (placement ?? "default"));
+			Console.WriteLine("RevMob rewarded video playing");
 			session.report(0, "Fullscreen", "RewardedVideoStarted");
 			playing = session.report(VideoSeconds, "Fullscreen", "RewardedVideoFinished", "RewardedVideoCompleted", "UserClosedTheAd");
 		}
