@@ -50,6 +50,9 @@ namespace UnityEngine
 		}
 	}
 
+	[Flags]
+	public enum HideFlags { None = 0, HideInHierarchy = 1, DontSaveInBuild = 16 }
+
 	public sealed class GameObject : Object
 	{
 		[NonSerialized] internal List<Component> components = new List<Component>();
@@ -299,5 +302,4 @@ namespace UnityEngine
 	}
 
 	public enum Space { World, Self }
-	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, DontSaveInBuild = 16 }
 }
