@@ -9,6 +9,7 @@ using Object = UnityEngine.Object;
 public static partial class GameScene
 {
 	static List<GameObject> roots = new List<GameObject>();
+	static List<PoolObj> onRoad = new List<PoolObj>();
 
 	// An object with its components: a root starts inactive until Build activates it; a child stays active.
 	public static GameObject Obj(string name, GameObject parent = null, params Type[] components)
@@ -49,6 +50,9 @@ public static partial class GameScene
 	public static void Build()
 	{
 		roots.Clear();
+		onRoad.Clear();
+		EventManager.SpawnFreeObj += (sender, e) => onRoad.Add(e.Obj);
+		EventManager.ReleaseObj += (sender, e) => onRoad.Remove(e.Obj);
 		// The settings wake first, then the UI, which listens to the loading that the pools report from their Awake.
 		BuildConfig();
 		BuildUI();
@@ -60,7 +64,8 @@ public static partial class GameScene
 
 public static partial class GameScene
 {
-	// What the screen shows: the active panels, the active labels with text and, in a race, the player's position.
+	// What the screen shows: the active panels, the active labels with text and, in a race, the player's position and
+	// the positions of the objects on the road.
 	public static List<string> Show()
 	{
 		List<string> lines = new List<string>();
@@ -73,6 +78,11 @@ public static partial class GameScene
 		{
 			Vector3 p = GameplayData.Player.transform.position;
 			lines.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "player {0:F2} {1:F2} {2:F2}", p.x, p.y, p.z));
+			foreach (PoolObj o in onRoad)
+			{
+				p = o.Obj.transform.position;
+				if (o.Obj.activeSelf) lines.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1:F2} {2:F2} {3:F2}", o.Type.ToString().ToLower(), p.x, p.y, p.z));
+			}
 		}
 		return lines;
 	}

@@ -103,9 +103,11 @@ public static partial class GameScene
 		p.playerGameplay.GetComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 3);
 		Rigidbody rb = p.playerGameplay.GetComponent<Rigidbody>();
 		rb.useGravity = false;
+		rb.mass = 1000;
 		rb.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
 		GameObject model = Obj("Model", p.playerGameplay, typeof(Animation));
 		p.playerGameplay.GetComponent<PlayerLegacyAnimation>().anim = model.GetComponent<Animation>();
+		model.GetComponent<Animation>().clips.Add(new AnimationClip { name = "Hit", length = 0.5f });
 		Obj("Shadow", p.playerGameplay);
 		Obj("Wheel", model, typeof(WheelGameplay)).GetComponent<WheelGameplay>().characterRigidbody = p.playerGameplay.GetComponent<Rigidbody>();
 
@@ -138,6 +140,7 @@ public static partial class GameScene
 		GameObject go = Prefab(name, types.ToArray());
 		go.layer = LayerMask.NameToLayer(layer);
 		go.GetComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 3);
+		go.GetComponent<Rigidbody>().mass = 1000;
 		Obj("Model", go);
 		Obj("Shadow", go);
 		return go;
@@ -154,7 +157,10 @@ public static partial class GameScene
 	static void BuildPools()
 	{
 		GameObject opponent = Character("Car", "Opponent", typeof(OpponentVehicle));
-		Obj("Slipstream", opponent, typeof(ItemSlipsteam));
+		ItemSlipsteam marker = Obj("Slipstream", opponent, typeof(MeshRenderer), typeof(ItemSlipsteam)).GetComponent<ItemSlipsteam>();
+		marker.transform.localPosition = new Vector3(0, 0, -4);
+		marker.activeMaterial = new Material { name = "slipstream_active" };
+		marker.inactiveMaterial = new Material { name = "slipstream_inactive" };
 		foreach (string tag in new[] { "IndicatorLeft", "IndicatorRight", "Shot" }) Obj(tag, opponent).tag = tag;
 		GameObject boss = Character("Boss", "Boss", typeof(Boss));
 		PoolManager pools = Obj("PoolManager", null, typeof(PoolManager)).GetComponent<PoolManager>();
@@ -164,9 +170,18 @@ public static partial class GameScene
 			Pool(PoolObjType.Opponent_Slow, opponent, 4),
 			Pool(PoolObjType.Boss, boss, 1),
 			Pool(PoolObjType.Turbo, Trigger("Turbo", null, typeof(TurboTrigger)), 3),
-			Pool(PoolObjType.Coin, Trigger("Coin", null), 10),
-			Pool(PoolObjType.Ramp, Trigger("Ramp", "Ramp"), 2),
+			Pool(PoolObjType.Coin, Trigger("Coin", null, typeof(CoinTrigger)), 10),
+			Pool(PoolObjType.Ramp, Trigger("Ramp", "Ramp", typeof(RampTrigger)), 2),
 			Pool(PoolObjType.Reductive, Trigger("Reductive", null, typeof(ReductiveTrigger)), 4)
+		};
+		SpawnManager spawner = Obj("SpawnManager", null, typeof(SpawnManager)).GetComponent<SpawnManager>();
+		spawner.spawnList = new List<SpawnObj>
+		{
+			new SpawnObj { type = PoolObjType.Opponent, amount = 6, distMin = 25, distMax = 50 },
+			new SpawnObj { type = PoolObjType.Opponent_Slow, amount = 2, distMin = 80, distMax = 160 },
+			new SpawnObj { type = PoolObjType.Turbo, amount = 2, distMin = 60, distMax = 120 },
+			new SpawnObj { type = PoolObjType.Coin, amount = 6, distMin = 20, distMax = 40 },
+			new SpawnObj { type = PoolObjType.Ramp, amount = 1, distMin = 250, distMax = 400 }
 		};
 
 		BlockManager blocks = Obj("BlockManager", null, typeof(BlockManager)).GetComponent<BlockManager>();
@@ -175,7 +190,18 @@ public static partial class GameScene
 		{
 			BlockManager.ThemeData t = new BlockManager.ThemeData { theme = theme, tracks = new List<BlockManager.ThemeData.TrackData>() };
 			for (int i = 0; i < 2; i++)
-				t.tracks.Add(new BlockManager.ThemeData.TrackData { prefab = Prefab("Block_" + theme + "_" + i), amount = 3, length = 100 });
+			{
+				GameObject block = Prefab("Block_" + theme + "_" + i);
+				// The rails beside the road, that the traffic sees as the road's edge
+				foreach (float x in new[] { -5f, 5f })
+				{
+					GameObject rail = Obj("Rail", block, typeof(BoxCollider));
+					rail.layer = LayerMask.NameToLayer("Opponent");
+					rail.GetComponent<BoxCollider>().center = new Vector3(x, 0, 50);
+					rail.GetComponent<BoxCollider>().size = new Vector3(1, 2, 100);
+				}
+				t.tracks.Add(new BlockManager.ThemeData.TrackData { prefab = block, amount = 3, length = 100 });
+			}
 			blocks.themeList.Add(t);
 		}
 	}
