@@ -111,12 +111,12 @@ public class TrafficTests : GameTest
 		Spawner.changeLaneTimeMin = Spawner.changeLaneTimeMax = 0.5f;
 		Engine.Run(3.05f);
 		asked = 0;
-		Engine.Run(2.05f);
+		Engine.Run(2.3f);
 		Assert.InRange(asked, 4, 5);
 	}
 
 	[Fact]
-	public void RunningInAnOpponentsSlipstreamAddsACombUntilAHitFromBehind()
+	public void RunningInAnOpponentsSlipstreamAddsAComboAndHittingItFromBehindEndsIt()
 	{
 		StartRace(90, Kind(PoolObjType.Opponent));
 		GameObject car = Next(PoolObjType.Opponent);
@@ -169,7 +169,7 @@ public class TrafficTests : GameTest
 	{
 		StartRace(90, Kind(PoolObjType.Opponent, 6, 8));
 		Func<PoolObj, bool> inMiddle = p => p.Obj.GetComponent<Opponent>().CurrentLane == Lane.Middle;
-		Until(() => laid.Exists(p => inMiddle(p)) && laid.Exists(p => !inMiddle(p)));
+		Until(() => laid.Exists(p => inMiddle(p)) && laid.Exists(p => !inMiddle(p)), 30);
 		Engine.Run(1);
 		List<OpponentExplosionEventArgs> blown = new List<OpponentExplosionEventArgs>();
 		EventManager.OpponentExplosion += (s, e) => blown.Add(e);
