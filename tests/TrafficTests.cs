@@ -116,6 +116,26 @@ public class TrafficTests : GameTest
 	}
 
 	[Fact]
+	public void ACarBehindSlowTrafficMovesToAnotherLane()
+	{
+		StartRace(90, Kind(PoolObjType.Opponent));
+		Until(() => laid.Count > 0);
+		Opponent car = laid[0].Obj.GetComponent<Opponent>();
+		Engine.Run(3);
+		Spawner.changeLaneDistMin = 0;
+		Spawner.changeLaneDistMax = 200;
+		EventManager.OnInitializeSpawn(new List<SpawnObj> { Kind(PoolObjType.Opponent_Slow) });
+		Until(() => laid.Count > 1);
+		Opponent slow = laid[1].Obj.GetComponent<Opponent>();
+		Lane lane = slow.CurrentLane;
+		// A random lane change puts the car behind it, in its lane.
+		EventManager.OnOpponentRandomChangeLane(lane);
+		Until(() => car.CurrentLane == lane, 3);
+		Until(() => car.CurrentLane != lane, 3);
+		Assert.True(car.transform.position.z < slow.transform.position.z - 3);
+	}
+
+	[Fact]
 	public void RunningInAnOpponentsSlipstreamAddsAComboAndHittingItFromBehindEndsIt()
 	{
 		StartRace(90, Kind(PoolObjType.Opponent));
