@@ -9,11 +9,12 @@ public class RaceTests : GameTest
 {
 	static Player Racer { get { return GameplayData.Player; } }
 
-	// A returning player with the free character unlocked presses play; the race starts two seconds later.
+	// A returning player with the free character unlocked presses play on an empty road; the race starts two seconds later.
 	void StartRace(params string[] prefs)
 	{
 		SavedPrefs(new[] { "int Player_0=1", "int TutorialDone=1", "string FirstInstalation=False" }.Concat(prefs).ToArray());
 		StartGame();
+		EventManager.OnInitializeSpawn(new List<SpawnObj>());
 		Click("BttPlay");
 		Engine.Run(2.1f);
 	}
