@@ -104,6 +104,7 @@ public static partial class GameScene
 		p.playerGameplay.GetComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 3);
 		Rigidbody rb = p.playerGameplay.GetComponent<Rigidbody>();
 		rb.useGravity = false;
+		rb.mass = 1000;
 		rb.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
 		GameObject model = Obj("Model", p.playerGameplay);
 		// The second character's model has a Mecanim controller, the others legacy clips.
@@ -148,6 +149,7 @@ public static partial class GameScene
 		GameObject go = Prefab(name, types.ToArray());
 		go.layer = LayerMask.NameToLayer(layer);
 		go.GetComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 3);
+		go.GetComponent<Rigidbody>().mass = 1000;
 		Obj("Model", go);
 		Obj("Shadow", go);
 		return go;
@@ -164,7 +166,10 @@ public static partial class GameScene
 	static void BuildPools()
 	{
 		GameObject opponent = Character("Car", "Opponent", typeof(OpponentVehicle));
-		Obj("Slipstream", opponent, typeof(ItemSlipsteam));
+		ItemSlipsteam marker = Obj("Slipstream", opponent, typeof(MeshRenderer), typeof(ItemSlipsteam)).GetComponent<ItemSlipsteam>();
+		marker.transform.localPosition = new Vector3(0, 0, -4);
+		marker.activeMaterial = new Material { name = "slipstream_active" };
+		marker.inactiveMaterial = new Material { name = "slipstream_inactive" };
 		foreach (string tag in new[] { "IndicatorLeft", "IndicatorRight", "Shot" }) Obj(tag, opponent).tag = tag;
 		GameObject boss = Character("Boss", "Boss", typeof(Boss));
 		PoolManager pools = Obj("PoolManager", null, typeof(PoolManager)).GetComponent<PoolManager>();
@@ -174,9 +179,18 @@ public static partial class GameScene
 			Pool(PoolObjType.Opponent_Slow, opponent, 4),
 			Pool(PoolObjType.Boss, boss, 1),
 			Pool(PoolObjType.Turbo, Trigger("Turbo", null, typeof(TurboTrigger)), 3),
-			Pool(PoolObjType.Coin, Trigger("Coin", null), 10),
-			Pool(PoolObjType.Ramp, Trigger("Ramp", "Ramp"), 2),
+			Pool(PoolObjType.Coin, Trigger("Coin", null, typeof(CoinTrigger)), 10),
+			Pool(PoolObjType.Ramp, Trigger("Ramp", "Ramp", typeof(RampTrigger)), 2),
 			Pool(PoolObjType.Reductive, Trigger("Reductive", null, typeof(ReductiveTrigger)), 4)
+		};
+		SpawnManager spawner = Obj("SpawnManager", null, typeof(SpawnManager)).GetComponent<SpawnManager>();
+		spawner.spawnList = new List<SpawnObj>
+		{
+			new SpawnObj { type = PoolObjType.Opponent, amount = 6, distMin = 25, distMax = 50 },
+			new SpawnObj { type = PoolObjType.Opponent_Slow, amount = 2, distMin = 80, distMax = 160 },
+			new SpawnObj { type = PoolObjType.Turbo, amount = 2, distMin = 60, distMax = 120 },
+			new SpawnObj { type = PoolObjType.Coin, amount = 6, distMin = 20, distMax = 40 },
+			new SpawnObj { type = PoolObjType.Ramp, amount = 1, distMin = 250, distMax = 400 }
 		};
 
 		BlockManager blocks = Obj("BlockManager", null, typeof(BlockManager)).GetComponent<BlockManager>();
@@ -188,6 +202,14 @@ public static partial class GameScene
 			{
 				GameObject block = Prefab("Block_" + theme + "_" + i);
 				Obj("Beacon", block, typeof(MeshRenderer), typeof(FlashingLights));
+				// The rails beside the road, that the traffic sees as the road's edge
+				foreach (float x in new[] { -5f, 5f })
+				{
+					GameObject rail = Obj("Rail", block, typeof(BoxCollider));
+					rail.layer = LayerMask.NameToLayer("Opponent");
+					rail.GetComponent<BoxCollider>().center = new Vector3(x, 0, 50);
+					rail.GetComponent<BoxCollider>().size = new Vector3(1, 2, 100);
+				}
 				t.tracks.Add(new BlockManager.ThemeData.TrackData { prefab = block, amount = 3, length = 100 });
 			}
 			blocks.themeList.Add(t);
