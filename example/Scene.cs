@@ -74,6 +74,9 @@ public static partial class GameScene
 			if (panel.transform.parent == ui.transform) lines.Add("panel " + panel.name);
 		foreach (UILabel label in ui.GetComponentsInChildren<UILabel>())
 			if (label.enabled && !string.IsNullOrEmpty(label.text)) lines.Add("label " + label.name + ": " + label.text.Replace("\n", " "));
+		// the tutorial's arrows and hands, and the turbo counter
+		foreach (UISprite sprite in ui.GetComponentsInChildren<UISprite>())
+			if (sprite.name.Contains("Arrow") || sprite.name.Contains("Hand") || sprite.name.StartsWith("Turbo")) lines.Add("sprite " + sprite.name);
 		if (GameplayData.Playing && GameplayData.Player != null)
 		{
 			Vector3 p = GameplayData.Player.transform.position;

@@ -128,7 +128,7 @@ public static partial class GameScene
 	static void BuildWorld()
 	{
 		Obj("Main Camera", null, typeof(Camera));
-		Obj("Core", null, typeof(Core), typeof(Gameplay), typeof(BossController), typeof(PlayerInput), typeof(SelectionInput), typeof(LaneManager));
+		Obj("Core", null, typeof(Core), typeof(Gameplay), typeof(BossController), typeof(PlayerInput), typeof(SelectionInput), typeof(LaneManager), typeof(Tutorial));
 		BuildPools();
 		BuildSelection();
 		BuildSound();

@@ -7,6 +7,7 @@ public sealed class SpawnManager : MonoBehaviour
     public float distAhead = 150;
     public float distBehind = 20;
     public float laneGap = 12;
+    public float tutorialDistAhead = 40;
 
     // Random lane changes of the traffic: one asked every timeMin to timeMax seconds with the odds (of 100), taken
     // by an opponent between distMin and distMax meters ahead of the player
@@ -46,6 +47,7 @@ public sealed class SpawnManager : MonoBehaviour
         EventManager.TakeTurbo += takeTurboHandler;
         EventManager.DestroyTurbo += takeTurboHandler;
         EventManager.TakeCoin += takeCoinHandler;
+        EventManager.StartTutorialStep += startTutorialStepHandler;
     }
 
     private void removeListeners()
@@ -56,6 +58,7 @@ public sealed class SpawnManager : MonoBehaviour
         EventManager.TakeTurbo -= takeTurboHandler;
         EventManager.DestroyTurbo -= takeTurboHandler;
         EventManager.TakeCoin -= takeCoinHandler;
+        EventManager.StartTutorialStep -= startTutorialStepHandler;
     }
 
     private void initializeSpawnHandler(object sender, InitializeSpawnEventArgs e)
@@ -88,13 +91,29 @@ public sealed class SpawnManager : MonoBehaviour
         release(e.CoinObj);
     }
 
+    // The tutorial's slipstream steps get an opponent, its turbo step a turbo, in each lane beside the player.
+    private void startTutorialStepHandler(object sender, StartTutorialStepEventArgs e)
+    {
+        if (e.Step == Tutorial.TutorialStep.SlipStream1 || e.Step == Tutorial.TutorialStep.SlipStream2 || e.Step == Tutorial.TutorialStep.Turbo)
+        {
+            foreach (InputAction side in new[] { InputAction.Left, InputAction.Right })
+            {
+                Lane lane = EventManager.OnNextLane(GameplayData.Player.CurrentLane, side).NewLane;
+                if (lane != null)
+                {
+                    spawn(e.Step == Tutorial.TutorialStep.Turbo ? PoolObjType.Turbo : PoolObjType.Opponent, lane, GameplayData.Player.transform.position.z + tutorialDistAhead);
+                }
+            }
+        }
+    }
+
     private void Update()
     {
         if (GameplayData.Playing && GameplayData.Player != null)
         {
             float playerZ = GameplayData.Player.transform.position.z;
             releaseOutOfRoad(playerZ);
-            if (GameplayData.GameplayState == Gameplay.State.Racing)
+            if (GameplayData.GameplayState == Gameplay.State.Racing && !GameplayData.TutorialActive)
             {
                 updateSpawn(playerZ);
                 updateRandomLane();
