@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 				if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 		GameplayData.GameplayState = Gameplay.State.Offgame;
+		GameplayData.TutorialActive = false;
 		Console.SetOut(output);
 	}
 
