@@ -59,7 +59,7 @@ public class TutorialTests : GameTest
 		Steps(true, true, false);
 		Assert.Equal(2, GameplayData.ComboAmount);
 		Assert.Equal("TurboEmpty1 TurboEmpty2 TurboEmpty3 LeftArrow RightArrow", Sprites());
-		Assert.Equal(0f, Time.timeScale);
+		Assert.True(Time.timeScale == 0 && AudioListener.pause);
 		Assert.True(GameplayData.TutorialTime > 4 && GameplayData.RaceTime == 0);
 		Assert.Equal(0, GameplayData.TotalMeters + GameplayData.ComboMeters);
 		Assert.False(Database.LoadTutorialDone());
@@ -74,7 +74,7 @@ public class TutorialTests : GameTest
 		}
 		Assert.Equal(new[] { "3", "2", "1", "GO!" }, count);
 		Assert.True(Shown("GameplayScore") && Shown("GroupTime") && Shown("GroupDistance"));
-		Assert.True(GameplayData.TotalMeters > 0 && GameplayData.RaceTime > 0 && !GameplayData.TutorialActive);
+		Assert.True(GameplayData.TotalMeters > 0 && GameplayData.RaceTime > 0 && !GameplayData.TutorialActive && !AudioListener.pause);
 		Assert.Equal(1, GameplayData.TurboAmount);
 
 		List<string> expected = new List<string>();
