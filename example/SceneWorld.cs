@@ -135,7 +135,7 @@ public static partial class GameScene
 	{
 		bossText.worldCamera = Obj("Main Camera", null, typeof(Camera)).GetComponent<Camera>();
 		bossText.worldCamera.transform.position = new Vector3(0, 4, -8);
-		Obj("Core", null, typeof(Core), typeof(Gameplay), typeof(BossController), typeof(PlayerInput), typeof(SelectionInput), typeof(LaneManager));
+		Obj("Core", null, typeof(Core), typeof(Gameplay), typeof(BossController), typeof(PlayerInput), typeof(SelectionInput), typeof(LaneManager), typeof(Tutorial));
 		BuildPools();
 		BuildSelection();
 		BuildSound();

@@ -29,6 +29,7 @@ public abstract class GameTest : IDisposable
 		foreach (FieldInfo f in typeof(AlleTro.CrossPromotionsController).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 			f.SetValue(null, f.FieldType == typeof(bool) ? false : null);
 		GameplayData.GameplayState = Gameplay.State.Offgame;
+		GameplayData.TutorialActive = false;
 		Console.SetOut(output);
 	}
 
