@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's services: Time, Input (touches the host holds), Screen, Application (data paths
 // under UNITY_DATA_PATH, platform Android), SystemInfo, Debug (to standard output), PlayerPrefs (a plain text file
-// under the data folder), LayerMask (layers from the project's settings file) and the inspector attributes.
+// under the data folder), LayerMask (layers from the project's settings file), Resources (files shipped beside the
+// game's code), the Java bridge of an Android player (no Java here) and the inspector attributes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -62,6 +63,8 @@ namespace UnityEngine
 	}
 
 	public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, OSXEditor, LinuxPlayer }
+	public enum SystemLanguage { English, Unknown }
+	public enum LogType { Error, Assert, Warning, Log, Exception }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
@@ -70,6 +73,12 @@ namespace UnityEngine
 		public static bool isPlaying = true;
 		public static string version = "1.0";
 		public static string bundleIdentifier = "com.game.racing";
+		public static string productName = "Racing";
+		public static string unityVersion = "5.6.0f3";
+		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		public static event LogCallback logMessageReceived;
+		internal static void Logged(object message, string stackTrace, LogType type) { logMessageReceived?.Invoke(Convert.ToString(message), stackTrace, type); }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string dataRoot
@@ -81,6 +90,7 @@ namespace UnityEngine
 				return root;
 			}
 		}
+		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static string persistentDataPath { get { return Dir("files"); } }
 		public static string temporaryCachePath { get { return Dir("cache"); } }
 		static string Dir(string name)
@@ -88,6 +98,11 @@ namespace UnityEngine
 			string d = Path.Combine(dataRoot, name);
 			Directory.CreateDirectory(d);
 			return d;
+		}
+		// A blank image of the screen's size; a relative name lies under persistentDataPath, as on a phone.
+		public static void CaptureScreenshot(string filename)
+		{
+			File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new Texture2D(Screen.width, Screen.height).EncodeToPNG());
 		}
 	}
 
@@ -97,12 +112,15 @@ namespace UnityEngine
 		public static string operatingSystem = "Android OS";
 	}
 
+	// Prints each message and passes it to Application.logMessageReceived, as Unity's log does.
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
-		public static void LogError(object message) { Console.WriteLine(message); }
-		public static void LogException(Exception e) { Console.WriteLine(e); }
+		public static void Log(object message) { Console.WriteLine(message); Application.Logged(message, "", LogType.Log); }
+		public static void LogWarning(object message) { Console.WriteLine(message); Application.Logged(message, "", LogType.Warning); }
+		public static void LogError(object message) { Console.WriteLine(message); Application.Logged(message, "", LogType.Error); }
+		public static void LogException(Exception e) { Console.WriteLine(e); Application.Logged(e.GetType().Name + ": " + e.Message, e.StackTrace, LogType.Exception); }
+		// A release build, as the store ships it.
+		public static bool isDebugBuild { get { return false; } }
 	}
 
 	// Kept as "type key=value" lines in a file under the data folder: read at start, written on Save.
