@@ -43,10 +43,11 @@ public static partial class GameScene
 		core.gameEnvironment = GameEnvironment.Land;
 		core.boss = new BossData
 		{
-			BossPriority = 1, BossOdds = 0.3f, BossOddsDec = 0.1f, BossNearDistMin = 300, BossNearDistMax = 500,
-			BossDistToEventMin = 200, BossDistToEventMax = 300, BossDuration = 30, BossDistToPlayer = 20,
-			BossApproachingSpeedDec = 5, BossChangeReductorOddsMin = 0.2f, BossChangeReductorOddsMax = 0.5f,
-			BossReductiveDuration = 5, BossReductiveSpeedInc = 5, BossReductiveSpeedDec = 5, BossCoinsReward = 100,
+			// Odds in percent; the boss is near this many meters before its place, this many meters from the start
+			BossPriority = 1, BossOdds = 30, BossOddsDec = 10, BossNearDistMin = 150, BossNearDistMax = 200,
+			BossDistToEventMin = 400, BossDistToEventMax = 500, BossDuration = 30, BossDistToPlayer = 20,
+			BossApproachingSpeedDec = 0.3f, BossChangeReductorOddsMin = 20, BossChangeReductorOddsMax = 80,
+			BossReductiveDuration = 5, BossReductiveSpeedInc = 8, BossReductiveSpeedDec = -8, BossCoinsReward = 100,
 			BossTimeReward = 10
 		};
 
@@ -183,7 +184,8 @@ public static partial class GameScene
 			new SpawnObj { type = PoolObjType.Opponent_Slow, amount = 2, distMin = 80, distMax = 160 },
 			new SpawnObj { type = PoolObjType.Turbo, amount = 2, distMin = 60, distMax = 120 },
 			new SpawnObj { type = PoolObjType.Coin, amount = 6, distMin = 20, distMax = 40 },
-			new SpawnObj { type = PoolObjType.Ramp, amount = 1, distMin = 250, distMax = 400 }
+			new SpawnObj { type = PoolObjType.Ramp, amount = 1, distMin = 250, distMax = 400 },
+			new SpawnObj { type = PoolObjType.Reductive, amount = 2, distMin = 60, distMax = 100 }
 		};
 
 		BlockManager blocks = Obj("BlockManager", null, typeof(BlockManager)).GetComponent<BlockManager>();

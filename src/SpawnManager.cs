@@ -16,11 +16,17 @@ public sealed class SpawnManager : MonoBehaviour
     public float changeLaneDistMin = 80;
     public float changeLaneDistMax = 160;
 
+    // The boss is laid this many meters ahead of the player when its event begins
+    public float bossDistAhead = 60;
+
     private List<PoolObj> spawned = new List<PoolObj>();
     private float[] nextSpawnZ;
     private float nextChangeLaneTime;
     private Lane[] lanes = { Lane.Left, Lane.Middle, Lane.Right };
     private Vector3 defaultPos = new Vector3(-1000, -1000, -1000);
+    // From the boss's preparation to its end only the fight's reductive items are laid, once the boss is ready
+    private bool bossEvent;
+    private bool bossFight;
 
 
     // Manage LifeCycle //
@@ -46,6 +52,11 @@ public sealed class SpawnManager : MonoBehaviour
         EventManager.TakeTurbo += takeTurboHandler;
         EventManager.DestroyTurbo += takeTurboHandler;
         EventManager.TakeCoin += takeCoinHandler;
+        EventManager.PrepareBoss += prepareBossHandler;
+        EventManager.BeginBoss += beginBossHandler;
+        EventManager.BossReady += bossReadyHandler;
+        EventManager.EndBoss += endBossHandler;
+        EventManager.TakeReductive += takeReductiveHandler;
     }
 
     private void removeListeners()
@@ -56,6 +67,11 @@ public sealed class SpawnManager : MonoBehaviour
         EventManager.TakeTurbo -= takeTurboHandler;
         EventManager.DestroyTurbo -= takeTurboHandler;
         EventManager.TakeCoin -= takeCoinHandler;
+        EventManager.PrepareBoss -= prepareBossHandler;
+        EventManager.BeginBoss -= beginBossHandler;
+        EventManager.BossReady -= bossReadyHandler;
+        EventManager.EndBoss -= endBossHandler;
+        EventManager.TakeReductive -= takeReductiveHandler;
     }
 
     private void initializeSpawnHandler(object sender, InitializeSpawnEventArgs e)
@@ -72,6 +88,7 @@ public sealed class SpawnManager : MonoBehaviour
 
     private void endRaceHandler(object sender, System.EventArgs e)
     {
+        bossEvent = bossFight = false;
         while (spawned.Count > 0)
         {
             release(spawned[0]);
@@ -86,6 +103,44 @@ public sealed class SpawnManager : MonoBehaviour
     private void takeCoinHandler(object sender, TakeCoinEventArgs e)
     {
         release(e.CoinObj);
+    }
+
+    private void prepareBossHandler(object sender, System.EventArgs e)
+    {
+        bossEvent = true;
+    }
+
+    private void beginBossHandler(object sender, System.EventArgs e)
+    {
+        Lane lane = lanes[Random.Range(0, lanes.Length)];
+        PoolObj pobj = spawn(PoolObjType.Boss, lane, GameplayData.Player.transform.position.z + bossDistAhead);
+        if (pobj != null)
+        {
+            EventManager.OnSpawnBoss(lane, pobj.Obj.GetComponent<Boss>());
+        }
+    }
+
+    private void bossReadyHandler(object sender, System.EventArgs e)
+    {
+        bossFight = true;
+    }
+
+    private void endBossHandler(object sender, EndBossEventArgs e)
+    {
+        bossEvent = bossFight = false;
+        foreach (PoolObj pobj in spawned.FindAll(p => p.Type == PoolObjType.Reductive))
+        {
+            release(pobj);
+        }
+    }
+
+    private void takeReductiveHandler(object sender, TakeReductiveEventArgs e)
+    {
+        PoolObj pobj = spawned.Find(p => p.Obj.transform.GetInstanceID() == e.ItemId);
+        if (pobj != null)
+        {
+            release(pobj);
+        }
     }
 
     private void Update()
@@ -119,7 +174,7 @@ public sealed class SpawnManager : MonoBehaviour
         for (int i = 0; i < spawnList.Count; i++)
         {
             SpawnObj s = spawnList[i];
-            if (playerZ >= nextSpawnZ[i])
+            if (playerZ >= nextSpawnZ[i] && (s.type == PoolObjType.Reductive ? bossFight : !bossEvent))
             {
                 nextSpawnZ[i] = playerZ + Random.Range(s.distMin, s.distMax);
                 Lane lane = count(s.type) < s.amount ? freeLane(playerZ + distAhead) : null;
@@ -150,6 +205,10 @@ public sealed class SpawnManager : MonoBehaviour
         {
             EventManager.OnInitializeOpponent(changeLaneTimeMin, changeLaneTimeMax, changeLaneOdds, changeLaneDistMin, changeLaneDistMax);
             EventManager.OnSpawnOpponent(lane);
+        }
+        else if (type == PoolObjType.Reductive)
+        {
+            EventManager.OnSpawnReductive(pobj, lane);
         }
         return pobj;
     }

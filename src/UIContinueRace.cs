@@ -8,7 +8,7 @@ public class UIContinueRace : MonoBehaviour
     {
         this.boss = false;
         EventManager.NearBeginBoss += this.nearBeginBossHandler;
-        EventManager.BeginBoss += this.nearBeginBossHandler;
+        EventManager.BeginBoss += this.beginBossHandler;
     }
 
     void nearBeginBossHandler(object sender, System.EventArgs e)

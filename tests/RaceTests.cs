@@ -9,10 +9,11 @@ public class RaceTests : GameTest
 {
 	static Player Racer { get { return GameplayData.Player; } }
 
-	// A returning player with the free character unlocked presses play; the race starts two seconds later.
+	// A returning player with the free character unlocked presses play; the race starts two seconds later. It is not
+	// the day's first race and the boss's odds are spent, so no boss comes.
 	void StartRace(params string[] prefs)
 	{
-		SavedPrefs(new[] { "int Player_0=1", "int TutorialDone=1", "string FirstInstalation=False" }.Concat(prefs).ToArray());
+		SavedPrefs(new[] { "int Player_0=1", "int TutorialDone=1", "string FirstInstalation=False", "string NewDayTime=" + long.MaxValue, "float bossOdds=0" }.Concat(prefs).ToArray());
 		StartGame();
 		Click("BttPlay");
 		Engine.Run(2.1f);
