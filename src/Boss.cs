@@ -163,7 +163,7 @@ public class Boss : Character
             updateForward(ref force);
             updateLane(ref force);
         }
-        rb.AddForce(force, ForceMode.Acceleration);
+        rb.AddForce(force, ForceMode.VelocityChange);
         // Yaws the model toward its lateral motion; an x velocity of 10 with `rotCoef` 0.01 gives
         // the heading (0.1, 0, 1).
         Vector3 fw = new Vector3(rb.velocity.x*rotCoef, 0f, 1f);
