@@ -100,6 +100,7 @@ public class BossTests : GameTest
 		EventManager.OnEnableTurbo();
 		RunUntil("won");
 		Assert.InRange(Gap, -1, 0);
+		Assert.DoesNotContain(GameScene.Show(), l => l.StartsWith("reductive"));
 		Assert.Equal("BOSS DEFEATED", Text("BossDefeated"));
 		Assert.Equal(coins + taken + Settings.BossCoinsReward, GameplayData.Coins);
 		Assert.Equal(left + Settings.BossTimeReward, ClockLeft, 1);
@@ -140,7 +141,14 @@ public class BossTests : GameTest
 		Engine.Run(1.5f);
 		Assert.InRange(Speed(Racer), GameplayData.SpeedNormalPlayer - 1, GameplayData.SpeedNormalPlayer + 2);
 
-		// The boss, sure to go for the next one, moves into its lane, touches it first and the player is slowed.
+		// Sure to avoid the next one, the boss is out of its lane when it gets there.
+		Settings.BossChangeReductorOddsMin = Settings.BossChangeReductorOddsMax = 0;
+		reductive = null;
+		RunUntil(() => reductive != null && reductive.Obj.transform.position.z < boss.GetFrontPos().z);
+		Assert.True(Mathf.Abs(reductive.Obj.transform.position.x - boss.transform.position.x) > 1.5f);
+
+		// Sure to go for the next one, it moves into its lane, touches it first and the player is slowed.
+		Settings.BossChangeReductorOddsMin = Settings.BossChangeReductorOddsMax = 100;
 		Transform converted = null;
 		EventManager.ConvertReductive += (s, e) => converted = e.MyTransform;
 		RunUntil(() => converted != null);
