@@ -12,10 +12,11 @@ public class TrafficTests : GameTest
 	static SpawnManager Spawner { get { return UnityEngine.Object.FindObjectOfType<SpawnManager>(); } }
 	readonly List<PoolObj> laid = new List<PoolObj>();
 
-	// A returning player starts a race; given kinds, the spawner lays only those, ahead meters in front of the player.
+	// A returning player starts a race, not the day's first and with the boss's odds spent, so no boss comes; given
+	// kinds, the spawner lays only those, ahead meters in front of the player.
 	void StartRace(float ahead, params SpawnObj[] kinds)
 	{
-		SavedPrefs("int Player_0=1", "int TutorialDone=1", "string FirstInstalation=False");
+		SavedPrefs("int Player_0=1", "int TutorialDone=1", "string FirstInstalation=False", "string NewDayTime=" + long.MaxValue, "float bossOdds=0");
 		StartGame();
 		EventManager.SpawnFreeObj += (s, e) => laid.Add(e.Obj);
 		EventManager.ReleaseObj += (s, e) => laid.Remove(e.Obj);
