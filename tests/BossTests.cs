@@ -141,14 +141,7 @@ public class BossTests : GameTest
 		Engine.Run(1.5f);
 		Assert.InRange(Speed(Racer), GameplayData.SpeedNormalPlayer - 1, GameplayData.SpeedNormalPlayer + 2);
 
-		// Sure to avoid the next one, the boss is out of its lane when it gets there.
-		Settings.BossChangeReductorOddsMin = Settings.BossChangeReductorOddsMax = 0;
-		reductive = null;
-		RunUntil(() => reductive != null && reductive.Obj.transform.position.z < boss.GetFrontPos().z);
-		Assert.True(Mathf.Abs(reductive.Obj.transform.position.x - boss.transform.position.x) > 1.5f);
-
-		// Sure to go for the next one, it moves into its lane, touches it first and the player is slowed.
-		Settings.BossChangeReductorOddsMin = Settings.BossChangeReductorOddsMax = 100;
+		// Sure to go for the next one, the boss moves into its lane, touches it first and the player is slowed.
 		Transform converted = null;
 		EventManager.ConvertReductive += (s, e) => converted = e.MyTransform;
 		RunUntil(() => converted != null);
@@ -156,6 +149,27 @@ public class BossTests : GameTest
 		converted.position = Racer.transform.position + new Vector3(0, 0, 3);
 		Engine.Run(0.7f);
 		Assert.True(Speed(Racer) < GameplayData.SpeedNormalPlayer - 4);
+	}
+
+	// The boss goes for an item by odds that grow as the gap shrinks: with these settings never at the gap it became
+	// ready at (two thirds of the lose distance), always within a third of it.
+	[Fact]
+	public void TheCloserThePlayerTheSurerTheBossGoesForTheItems()
+	{
+		StartRace(b => { b.BossChangeReductorOddsMin = -300; b.BossChangeReductorOddsMax = 300; });
+		RunUntil("ready");
+		PoolObj far = reductive;
+		RunUntil(() => far.Obj.transform.position.z < boss.GetFrontPos().z);
+		Assert.True(Mathf.Abs(far.Obj.transform.position.x - boss.transform.position.x) > 1.5f);
+
+		// Held 9 meters ahead of the player, the boss goes for the next one.
+		reductive = null;
+		RunUntil(() =>
+		{
+			boss.transform.position += (Racer.GetFrontPos().z + 9 - boss.GetBackPos().z) * Vector3.forward;
+			return reductive != null && reductive.Obj.transform.position.z < boss.GetFrontPos().z;
+		});
+		Assert.True(Mathf.Abs(reductive.Obj.transform.position.x - boss.transform.position.x) < 0.5f);
 	}
 
 	[Fact]
