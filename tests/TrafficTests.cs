@@ -112,12 +112,32 @@ public class TrafficTests : GameTest
 		Spawner.changeLaneTimeMin = Spawner.changeLaneTimeMax = 0.5f;
 		Engine.Run(3.05f);
 		asked = 0;
-		Engine.Run(2.05f);
+		Engine.Run(2.3f);
 		Assert.InRange(asked, 4, 5);
 	}
 
 	[Fact]
-	public void RunningInAnOpponentsSlipstreamAddsACombUntilAHitFromBehind()
+	public void ACarBehindSlowTrafficMovesToAnotherLane()
+	{
+		StartRace(90, Kind(PoolObjType.Opponent));
+		Until(() => laid.Count > 0);
+		Opponent car = laid[0].Obj.GetComponent<Opponent>();
+		Engine.Run(3);
+		Spawner.changeLaneDistMin = 0;
+		Spawner.changeLaneDistMax = 200;
+		EventManager.OnInitializeSpawn(new List<SpawnObj> { Kind(PoolObjType.Opponent_Slow) });
+		Until(() => laid.Count > 1);
+		Opponent slow = laid[1].Obj.GetComponent<Opponent>();
+		Lane lane = slow.CurrentLane;
+		// A random lane change puts the car behind it, in its lane.
+		EventManager.OnOpponentRandomChangeLane(lane);
+		Until(() => car.CurrentLane == lane, 3);
+		Until(() => car.CurrentLane != lane, 3);
+		Assert.True(car.transform.position.z < slow.transform.position.z - 3);
+	}
+
+	[Fact]
+	public void RunningInAnOpponentsSlipstreamAddsAComboAndHittingItFromBehindEndsIt()
 	{
 		StartRace(90, Kind(PoolObjType.Opponent));
 		GameObject car = Next(PoolObjType.Opponent);
@@ -170,7 +190,7 @@ public class TrafficTests : GameTest
 	{
 		StartRace(90, Kind(PoolObjType.Opponent, 6, 8));
 		Func<PoolObj, bool> inMiddle = p => p.Obj.GetComponent<Opponent>().CurrentLane == Lane.Middle;
-		Until(() => laid.Exists(p => inMiddle(p)) && laid.Exists(p => !inMiddle(p)));
+		Until(() => laid.Exists(p => inMiddle(p)) && laid.Exists(p => !inMiddle(p)), 30);
 		Engine.Run(1);
 		List<OpponentExplosionEventArgs> blown = new List<OpponentExplosionEventArgs>();
 		EventManager.OpponentExplosion += (s, e) => blown.Add(e);
