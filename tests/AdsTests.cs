@@ -8,12 +8,13 @@ using Xunit;
 // Rewarded videos (save me, double coins), the gift's link and the promotion interstitial.
 public class AdsTests : GameTest
 {
-	// A returning player with 40 coins races, picks up 7 coins and runs out of time: the save-me panel opens, or the
-	// score panel when no ads were bought.
+	// A returning player with 40 coins races on an empty road, picks up 7 coins and runs out of time: the save-me
+	// panel opens, or the score panel when no ads were bought.
 	void RaceToSaveMe(params string[] prefs)
 	{
-		SavedPrefs(new[] { "int Player_0=1", "int TutorialDone=1", "string FirstInstalation=False", "int Coins=40" }.Concat(prefs).ToArray());
+		SavedPrefs(ReturningRacer.Concat(new[] { "int Coins=40" }).Concat(prefs).ToArray());
 		StartGame();
+		EventManager.OnInitializeSpawn(new List<SpawnObj>());
 		Click("BttPlay");
 		Engine.Run(2.1f);
 		for (int i = 0; i < 7; i++) EventManager.OnTakeCoin(null);

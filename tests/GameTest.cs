@@ -33,6 +33,11 @@ public abstract class GameTest : IDisposable
 		Console.SetOut(output);
 	}
 
+	// A returning player with the free character and the tutorial done, on a race that is not the day's first and
+	// with the boss's odds spent, so that no boss comes.
+	protected static readonly string[] ReturningRacer =
+		{ "int Player_0=1", "int TutorialDone=1", "string FirstInstalation=False", "string NewDayTime=" + long.MaxValue, "float bossOdds=0" };
+
 	// Starts from a saved PlayerPrefs file, as a returning player does.
 	protected void SavedPrefs(params string[] lines)
 	{

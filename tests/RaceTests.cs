@@ -10,9 +10,10 @@ public class RaceTests : GameTest
 	static Player Racer { get { return GameplayData.Player; } }
 
 	// A returning player with the free character unlocked presses play on an empty road; the race starts two seconds later.
+	// It is not the day's first race and the boss's odds are spent, so no boss comes.
 	void StartRace(params string[] prefs)
 	{
-		SavedPrefs(new[] { "int Player_0=1", "int TutorialDone=1", "string FirstInstalation=False" }.Concat(prefs).ToArray());
+		SavedPrefs(ReturningRacer.Concat(prefs).ToArray());
 		StartGame();
 		EventManager.OnInitializeSpawn(new List<SpawnObj>());
 		Click("BttPlay");

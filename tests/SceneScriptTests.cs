@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityHost;
 using Xunit;
@@ -5,11 +7,12 @@ using Xunit;
 // The racing character's animations, the flashing lights, the wheels and the boss's floating text.
 public class SceneScriptTests : GameTest
 {
-	// A race with the given character, the first two unlocked.
+	// A race on an empty road with the given character, the first two unlocked.
 	void StartRace(int player)
 	{
-		SavedPrefs("int Player_0=1", "int Player_1=1", "int TutorialDone=1", "string FirstInstalation=False");
+		SavedPrefs(ReturningRacer.Concat(new[] { "int Player_1=1" }).ToArray());
 		StartGame();
+		EventManager.OnInitializeSpawn(new List<SpawnObj>());
 		for (int i = 0; i < player; i++) Click("BttSelectRight");
 		Click("BttPlay");
 		Engine.Run(2.1f);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityHost;
@@ -60,8 +61,9 @@ public class SoundTests : GameTest
 	[Fact]
 	public void ARaceSoundsItsStartCheckpointTimeOutSaveMeAndTheScoreInTurn()
 	{
-		SavedPrefs("int Player_0=1", "int TutorialDone=1");
+		SavedPrefs(ReturningRacer);
 		StartGame();
+		EventManager.OnInitializeSpawn(new List<SpawnObj>());
 		Click("BttPlay");
 		Assert.True(Sound.startRace.isPlaying && Sound.bttStartRace.isPlaying);
 		// The engine's idle fades in from two seconds on.
