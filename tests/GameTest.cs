@@ -50,10 +50,12 @@ public abstract class GameTest : IDisposable
 
 	protected void ClearOutput() { output.GetStringBuilder().Clear(); }
 
-	// Starts the game as the example does and lets it load.
+	// Starts the game as the example does and lets it load; the seed the game took from the clock is fixed again,
+	// so that a test's road repeats from run to run.
 	protected void StartGame(float seconds = 4)
 	{
 		GameScene.Build();
+		UnityEngine.Random.seed = 1;
 		Engine.Run(seconds);
 	}
 
