@@ -73,7 +73,7 @@ public static partial class GameScene
 		foreach (UIPanel panel in ui.GetComponentsInChildren<UIPanel>())
 			if (panel.transform.parent == ui.transform) lines.Add("panel " + panel.name);
 		foreach (UILabel label in ui.GetComponentsInChildren<UILabel>())
-			if (label.enabled && !string.IsNullOrEmpty(label.text)) lines.Add("label " + label.name + ": " + label.text.Replace("\n", " "));
+			if (label.enabled && label.color.a > 0 && !string.IsNullOrEmpty(label.text)) lines.Add("label " + label.name + ": " + label.text.Replace("\n", " "));
 		// the tutorial's arrows and hands, and the turbo counter
 		foreach (UISprite sprite in ui.GetComponentsInChildren<UISprite>())
 			if (sprite.name.Contains("Arrow") || sprite.name.Contains("Hand") || sprite.name.StartsWith("Turbo")) lines.Add("sprite " + sprite.name);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityHost;
 using Xunit;
@@ -50,13 +51,19 @@ public abstract class GameTest : IDisposable
 
 	protected void ClearOutput() { output.GetStringBuilder().Clear(); }
 
-	// Starts the game as the example does and lets it load; the seed the game took from the clock is fixed again,
-	// so that a test's road repeats from run to run.
+	// Starts the game as the example does and lets it load. The promotions come in real time and shuffle with the
+	// game's random numbers: once they are in, the seed the game took from the clock is fixed again, so that a test's
+	// road repeats from run to run.
 	protected void StartGame(float seconds = 4)
 	{
 		GameScene.Build();
-		UnityEngine.Random.seed = 1;
 		Engine.Run(seconds);
+		for (int n = 0; n < 300 && !CrossPromotion.Instance.IsCrossPromotionEnabled(); n++)
+		{
+			Thread.Sleep(10);
+			Engine.Frame(1f / 60f);
+		}
+		UnityEngine.Random.seed = 1;
 	}
 
 	protected static GameObject Find(string name) { return GameObject.Find(name); }
