@@ -78,9 +78,13 @@ public class AppEventHandler : MonoBehaviour
 			Database.SaveNoAds(false);
 			EventManager.OnRefundNoAds();
 		}
-		else if (playerOf(productId) >= 0)
+		else
 		{
-			Database.SaveUnlockPlayer(playerOf(productId), false);
+			int player = playerOf(productId);
+			if (player >= 0)
+			{
+				Database.SaveUnlockPlayer(player, false);
+			}
 		}
 	}
 

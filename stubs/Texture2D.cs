@@ -52,8 +52,6 @@ namespace UnityEngine
 
 		public byte[] EncodeToJPG(int quality) { return Encode(SKEncodedImageFormat.Jpeg, quality); }
 
-		public byte[] EncodeToJPG() { return EncodeToJPG(75); }
-
 		byte[] Encode(SKEncodedImageFormat format, int quality)
 		{
 			using (SKBitmap bitmap = new SKBitmap(width, height, SKColorType.Rgba8888, SKAlphaType.Unpremul))

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's services: Time, Input (touches the host holds), Screen, Application (data paths
 // under UNITY_DATA_PATH, platform Android), SystemInfo, Debug (to standard output), PlayerPrefs (a plain text file
-// under the data folder), LayerMask (layers from the project's settings file), Resources (files shipped beside the
-// game's code), the Java bridge of an Android player (no Java here) and the inspector attributes.
+// under the data folder), LayerMask (layers from the project's settings file) and the inspector attributes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -95,6 +95,5 @@ namespace UnityEngine
 				errorText = e.Message;
 			}
 		}
-
 	}
 }

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -64,6 +66,16 @@ public abstract class GameTest : IDisposable
 			Engine.Frame(1f / 60f);
 		}
 		UnityEngine.Random.seed = 1;
+	}
+
+	// A port of this machine where nothing listens yet, for a local server of a test.
+	protected static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
 	}
 
 	protected static GameObject Find(string name) { return GameObject.Find(name); }

@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using Reports;
 using UnityEngine;
@@ -37,10 +35,7 @@ public class ReportsTests : GameTest
 	// Points the game's report address at a free port of this machine, where nothing listens yet.
 	static int LocalPort()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = FreePort();
 		Environment.SetEnvironmentVariable("REPORTS_SERVER_URL", "http://127.0.0.1:" + port);
 		return port;
 	}

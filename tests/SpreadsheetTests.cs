@@ -26,15 +26,6 @@ public class SpreadsheetTests : GameTest, IDisposable
 		Serve("1");
 	}
 
-	static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int p = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return p;
-	}
-
 	// The data file the service answers from: a version, its forceUpdate flag and, unless broken, its sheets.
 	void Serve(string version, bool forceUpdate = false, bool broken = false)
 	{
