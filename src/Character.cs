@@ -97,6 +97,13 @@ public abstract class Character : MonoBehaviour
 		}
 	}
 
+	// The lane the character is moving to, or the one it stands on.
+	public Lane NewLane {
+		get {
+			return newLane;
+		}
+	}
+
 	public bool IsChangingLane()
 	{
 		return newLane != currentLane;

@@ -14,12 +14,12 @@ public sealed class LaneManager : MonoBehaviour
 		EventManager.NextLane -= nextLaneHandler;
 	}
 
-	// Left or Right moves the racing player to the lane beside its own.
+	// Left or Right moves the racing player to the lane beside the one it is moving to.
 	private void playerInputKeyHandler(object sender, PlayerInputKeyEventArgs e)
 	{
 		if (GameplayData.Player != null)
 		{
-			Lane lane = EventManager.OnNextLane(GameplayData.Player.CurrentLane, e.InputAction).NewLane;
+			Lane lane = EventManager.OnNextLane(GameplayData.Player.NewLane, e.InputAction).NewLane;
 			if (lane != null)
 			{
 				EventManager.OnPlayerChangeLane(lane);

@@ -69,6 +69,19 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
+	public void ATapDuringALaneChangeCountsFromTheLaneBeingReached()
+	{
+		StartRace();
+		Tap(false);
+		Engine.Run(0.2f);
+		Assert.InRange(Racer.transform.position.x, 0.5f, 2.9f);
+		Tap(true);
+		Engine.Run(1.5f);
+		Assert.Equal(Lane.Middle, Racer.CurrentLane);
+		Assert.Equal(0f, Racer.transform.position.x, 1);
+	}
+
+	[Fact]
 	public void ComingBackToTheAppPausesTheRaceForACountdown()
 	{
 		StartRace();

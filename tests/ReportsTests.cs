@@ -93,16 +93,16 @@ public class ReportsTests : GameTest
 	public void TheLogsKeepTheirLatestLinesUpToTheSettingsCaps()
 	{
 		settings.breadcrumbsReportMaxLines = 2;
-		settings.exceptionsReportMaxLines = 1;
+		settings.exceptionsReportMaxLines = 2;
 		settings.attachExceptionScreenshot = false;
-		Run("crumb a", "crumb b", "crumb c", "crash", "crash");
+		Run("crumb a", "crumb b", "crumb c", "crash", "crash", "crash");
 		string[] crumbs = File.ReadAllLines(Data("cache/BreadCrumbsLog.txt"));
 		Assert.Equal(2, crumbs.Length);
 		Assert.Matches(@"^    2\.\d+: b$", crumbs[0]);
-		// Past the cap each exception drops one queued line: the first one's message, not its stack.
+		// Each exception queues its message and its stack: a cap of two keeps the newest exception alone.
 		string log = File.ReadAllText(Data("cache/ExceptionsLog.txt"));
-		Assert.DoesNotMatch(@"(?m)^    1\.", log);
-		Assert.Matches(@"(?m)^    2\.\d+: NullReferenceException", log);
+		Assert.Matches(@"^    3\.\d+: NullReferenceException[^\n]*\n\n[^\n]*ForceCrash", log);
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, @"(?m)^ +\d+\.\d+: "));
 	}
 
 	[Theory]

@@ -169,8 +169,7 @@ namespace Reports
 
         /// <summary>
         /// A call enqueues up to two lines: the numbered condition, then the stack trace after a
-        /// newline. The cap test uses logNumber, which counts calls, and drops one queued line once
-        /// that count exceeds maxExceptionLines.
+        /// newline. The oldest lines are dropped while the queue holds more than maxExceptionLines.
         /// </summary>
         public void LogExceptionMessage(string condition, string stackTrace)
         {
@@ -183,7 +182,7 @@ namespace Reports
             {
                 logLines.Enqueue("\n" + stackTrace);
             }
-            if (logNumber > maxExceptionLines)
+            while (logLines.Count > maxExceptionLines)
             {
                 logLines.Dequeue();
             }
