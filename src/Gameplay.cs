@@ -80,7 +80,7 @@ public sealed class Gameplay : MonoBehaviour
 
 
 	//timeofday variable
-	private float timeOfNewDay;
+	private long timeOfNewDay;
 
 	//
 	// MONOBEHAVIOUR

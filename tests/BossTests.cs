@@ -195,4 +195,14 @@ public class BossTests : GameTest
 		Assert.Equal(comes, events.Contains("init"));
 		Assert.Equal(oddsAfter, Database.LoadBossOdds(-1));
 	}
+
+	// The new day begins at its saved tick: a minute before it the boss waits for its odds, a minute after it comes.
+	[Theory]
+	[InlineData(60, false)]
+	[InlineData(-60, true)]
+	public void TheNewDayBeginsAtItsSavedTime(int secondsAhead, bool comes)
+	{
+		StartRace(null, "string NewDayTime=" + DateTime.Now.AddSeconds(secondsAhead).Ticks, "float bossOdds=0");
+		Assert.Equal(comes, events.Contains("init"));
+	}
 }
