@@ -22,6 +22,12 @@ public sealed partial class BossController : GameplayEventController {
 
 	}
 
+	void OnDestroy() {
+		EventManager.InitBoss -= initHandler;
+		EventManager.SpawnBoss -= spawnBossHandler;
+		EventManager.BossReady -= bossReadyHandler;
+	}
+
 	void spawnBossHandler (object sender, SpawnBossEventArgs e){
 
 		boss = e.Boss;

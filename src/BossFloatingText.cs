@@ -25,6 +25,11 @@ public class BossFloatingText : MonoBehaviour
 		// If no camera references are set, try to find one.
 		if (uiCamera == null) uiCamera = NGUITools.FindCameraForLayer(gameObject.layer);
 	}
+
+	void OnDestroy()
+	{
+		EventManager.SpawnBoss -= new EventHandler<SpawnBossEventArgs>(spawnBossHandler);
+	}
 	
 	private void spawnBossHandler(object sender, SpawnBossEventArgs e)
 	{

@@ -27,6 +27,14 @@ public sealed class Core : MonoBehaviour
 	{
 		removeListeners();
 	}
+
+	private void OnDestroy()
+	{
+		if (lastRacePlayerExists())
+		{
+			removePlayerListeners(getLastRacePlayer());
+		}
+	}
 	#endregion
 
 	#region Private Methods

@@ -12,6 +12,11 @@ public class UIBuyLocked : MonoBehaviour
         EventManager.FocusPlayer += this.focusPlayerHandler;
     }
 
+    private void OnDestroy()
+    {
+        EventManager.FocusPlayer -= this.focusPlayerHandler;
+    }
+
     private void focusPlayerHandler(object sender, FocusPlayerEventArgs e)
     {
         this.focusPlayer = e.FocusedPlayer;

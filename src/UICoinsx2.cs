@@ -7,6 +7,11 @@ public class UICoinsx2 : MonoBehaviour
         EventManager.EndRace += this.endRaceHandler;
     }
 
+    void OnDestroy()
+    {
+        EventManager.EndRace -= this.endRaceHandler;
+    }
+
     void OnEnable()
     {
         EventManager.DoubleScoreCoins += this.doubleScoreCoinsHandler;

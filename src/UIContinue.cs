@@ -17,6 +17,13 @@ public class UIContinue : MonoBehaviour
         EventManager.DeadEnd += this.endBossHandler;
     }
 
+    void OnDestroy()
+    {
+        EventManager.NearBeginBoss -= this.nearBeginBossHandler;
+        EventManager.EndBoss -= this.endBossHandler;
+        EventManager.DeadEnd -= this.endBossHandler;
+    }
+
     void nearBeginBossHandler(object sender, System.EventArgs e)
     {
         this.label.text = "You were so close to reach the boss. Do you want to CONTINUE?";

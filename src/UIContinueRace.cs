@@ -9,6 +9,14 @@ public class UIContinueRace : MonoBehaviour
         this.boss = false;
         EventManager.NearBeginBoss += this.nearBeginBossHandler;
         EventManager.BeginBoss += this.beginBossHandler;
+        EventManager.DeadEnd += this.beginBossHandler;
+    }
+
+    void OnDestroy()
+    {
+        EventManager.NearBeginBoss -= this.nearBeginBossHandler;
+        EventManager.BeginBoss -= this.beginBossHandler;
+        EventManager.DeadEnd -= this.beginBossHandler;
     }
 
     void nearBeginBossHandler(object sender, System.EventArgs e)

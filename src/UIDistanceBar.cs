@@ -11,6 +11,11 @@ public class UIDistanceBar : MonoBehaviour
         EventManager.EndRace += this.endRaceHandler;
     }
 
+    void OnDestroy()
+    {
+        EventManager.EndRace -= this.endRaceHandler;
+    }
+
     void endRaceHandler(object sender, System.EventArgs e)
     {
         this.sprite.fillAmount = 0f;

@@ -17,6 +17,11 @@ public class UIDistanceBarPanel : MonoBehaviour
         EventManager.EndRace += this.endRaceHandler;
     }
 
+    void OnDestroy()
+    {
+        EventManager.EndRace -= this.endRaceHandler;
+    }
+
     void endRaceHandler(object sender, System.EventArgs e)
     {
         this.panel.rightAnchor.absolute = this.leftAnchor;

@@ -18,6 +18,11 @@ public class UIDistancePos : MonoBehaviour
         EventManager.EndRace += this.endRaceHandler;
     }
 
+    void OnDestroy()
+    {
+        EventManager.EndRace -= this.endRaceHandler;
+    }
+
     void endRaceHandler(object sender, System.EventArgs e)
     {
         this.sprite.leftAnchor.absolute = this.iniLeftAnchor;

@@ -12,6 +12,11 @@ public class UIEventRewardShinning : MonoBehaviour
         EventManager.EndBoss += this.endBossHandler;
     }
 
+    void OnDestroy()
+    {
+        EventManager.EndBoss -= this.endBossHandler;
+    }
+
     void OnEnable()
     {
         this.sprite.enabled = false;

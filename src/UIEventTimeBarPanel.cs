@@ -17,9 +17,14 @@ public class UIEventTimeBarPanel : MonoBehaviour
         EventManager.InitBoss += this.initEventHandler;
     }
 
+    void OnDestroy()
+    {
+        EventManager.InitBoss -= this.initEventHandler;
+    }
+
     void initEventHandler(object sender, GameplayEventArgs e)
     {
-        this.panel.rightAnchor.absolute = this.panel.leftAnchor.absolute + Mathf.RoundToInt(e.EventDuration * this.diffAnchor);
+        this.panel.rightAnchor.absolute = this.panel.leftAnchor.absolute + this.diffAnchor;
     }
 
     void Update()

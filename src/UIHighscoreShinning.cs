@@ -12,6 +12,11 @@ public class UIHighscoreShinning : MonoBehaviour
         EventManager.InvictusScore += this.invictusScoreHandler;
     }
 
+    void OnDestroy()
+    {
+        EventManager.InvictusScore -= this.invictusScoreHandler;
+    }
+
     void OnEnable()
     {
         this.sprite.enabled = false;

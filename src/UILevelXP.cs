@@ -11,6 +11,11 @@ public class UILevelXP : MonoBehaviour
         EventManager.UpdatedXpLevel += this.updateXpLevelHandler;
     }
 
+    void OnDestroy()
+    {
+        EventManager.UpdatedXpLevel -= this.updateXpLevelHandler;
+    }
+
     void OnEnable()
     {
 		if (this.uiScreen != UIScreen.LevelUpXP)

@@ -271,6 +271,43 @@ public class UIManager : MonoBehaviour
 		EventManager.UpdatedXpLevel += updatedXpLevelHandler;
     }
 
+    void OnDestroy()
+	{
+		EventManager.Loading -= loadingHandler;
+		EventManager.SelectToPlay -= selectToPlayHandler;
+		EventManager.StartRace -= startRaceHandler;
+		EventManager.RaceDead -= raceDeadHandler;
+		EventManager.EndRace -= endRaceHandler;
+		EventManager.EnableTurbo -= enableTurboHandler;
+		EventManager.DisableTurbo -= disableTurboHandler;
+        EventManager.StartTutorialStep -= startTutorialStepHandler;
+        EventManager.StartTutorialState -= startTutorialStateHandler;
+        EventManager.EndTutorial -= endTutorialHandler;
+        EventManager.TutorialCowntDown -= tutorialCowntDownHandler;
+        EventManager.PlayerInputKey -= playerInputKeyHandler;
+        EventManager.DeadEnd -= deadEndHandler;
+        EventManager.UnSuspend -= unSuspendHandler;
+        EventManager.AddExplosionMeters -= addExplosionMetersHandler;
+        EventManager.AddComboMeters -= addComboMetersHandler;
+        EventManager.AddTurboMeters -= addTurboMetersHandler;
+        EventManager.AddTime -= addTimeHandler;
+        EventManager.NearBeginBoss -= bossNearHandler;
+        EventManager.PrepareBoss -= bossPrepareHandler;
+        EventManager.BeginBoss -= bossReadyHandler;
+        EventManager.EndBoss -= endBossHandler;
+        EventManager.UnlockPlayer -= unlockPlayerHandler;
+        EventManager.UnlockAll -= unlockAllHandler;
+        EventManager.NoAds -= noAdsHandler;
+        EventManager.RefundUnlockAll -= refundUnlockAllHandler;
+        EventManager.RefundNoAds -= refundNoAdsHandler;
+        EventManager.EnableSlipSteam -= enableSlipSteamHandler;
+        EventManager.DisableSlipSteam -= disableSlipSteamHandler;
+		EventManager.FocusPlayer -= onFocusPlayerHandler;
+		EventManager.PauseSaveMeTimer -= pauseSaveMeTimerHandler;
+		EventManager.UpdatedXpLevel -= updatedXpLevelHandler;
+        AlleTro.Bridge.OnPackageInstalled -= checkPackageInstalled;
+    }
+
 	void updatedXpLevelHandler(object sender, EventArgs e){
 		if(IsPanelScore()){
 			OpenPanelLevelUpXP();

@@ -8,6 +8,11 @@ public class UINextReward : MonoBehaviour {
 	{
 		EventManager.UpdatedXpLevel += updateXpLevelHandler;
 	}
+
+	void OnDestroy ()
+	{
+		EventManager.UpdatedXpLevel -= updateXpLevelHandler;
+	}
 	
 	void OnEnable()
 	{	

@@ -11,6 +11,11 @@ public class UINextRewardInfo : MonoBehaviour {
 		label = GetComponent<UILabel>();
 		EventManager.UpdatedXpLevel += updateXpLevelHandler;
 	}
+
+	void OnDestroy ()
+	{
+		EventManager.UpdatedXpLevel -= updateXpLevelHandler;
+	}
 	
 	void OnEnable()
 	{

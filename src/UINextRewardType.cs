@@ -11,6 +11,11 @@ public class UINextRewardType : MonoBehaviour {
 	{
 		EventManager.UpdatedXpLevel += updateXpLevelHandler;
 	}
+
+	void OnDestroy ()
+	{
+		EventManager.UpdatedXpLevel -= updateXpLevelHandler;
+	}
 	
 	void OnEnable()
 	{

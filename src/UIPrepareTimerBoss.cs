@@ -20,6 +20,14 @@ public class UIPrepareTimerBoss : MonoBehaviour {
 		EventManager.BossReady += bossReadyHandler;
 		EventManager.PrepareBoss += prepareBossHandler;
 	}
+
+	void OnDestroy ()
+	{
+		EventManager.StartRace -= startRaceHandler;
+		EventManager.BeginBoss -= beginBossHandler;
+		EventManager.BossReady -= bossReadyHandler;
+		EventManager.PrepareBoss -= prepareBossHandler;
+	}
 	
 	void startRaceHandler (object sender, StartRaceEventArgs e)
 	{

@@ -9,6 +9,11 @@ public class UIPreparingEvent : MonoBehaviour
 		label = GetComponent<UILabel>();
 		EventManager.InitBoss += initBossHandler;
 	}
+
+	void OnDestroy ()
+	{
+		EventManager.InitBoss -= initBossHandler;
+	}
 	
 	void initBossHandler (object sender, GameplayEventArgs e)
 	{

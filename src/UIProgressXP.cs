@@ -9,6 +9,12 @@ public class UIProgressXP : MonoBehaviour {
 		EventManager.UpdatedXpLevel += updateXpLevelHandler;
 		EventManager.UpdatedXp += updatedXpHandler;
 	}
+
+	void OnDestroy ()
+	{
+		EventManager.UpdatedXpLevel -= updateXpLevelHandler;
+		EventManager.UpdatedXp -= updatedXpHandler;
+	}
 	
 	void OnEnable()
 	{

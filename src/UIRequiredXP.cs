@@ -9,6 +9,11 @@ public class UIRequiredXP : MonoBehaviour {
 		label = GetComponent<UILabel>();
 		EventManager.UpdatedXpLevel += updateXpLevelHandler;
 	}
+
+	void OnDestroy ()
+	{
+		EventManager.UpdatedXpLevel -= updateXpLevelHandler;
+	}
 	
 	void OnEnable()
 	{

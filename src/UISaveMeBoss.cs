@@ -14,6 +14,13 @@ public class UISaveMeBoss : MonoBehaviour
 		EventManager.EndBoss += endBossHandler;
 		EventManager.DeadEnd += endBossHandler;
 	}
+
+	void OnDestroy ()
+	{
+		EventManager.NearBeginBoss -= nearBeginBossHandler;
+		EventManager.EndBoss -= endBossHandler;
+		EventManager.DeadEnd -= endBossHandler;
+	}
 	
 	void OnEnable ()
 	{

@@ -19,6 +19,13 @@ public class UISaveMeHighscore : MonoBehaviour
         EventManager.DeadEnd += endBossHandler;
     }
 
+    private void OnDestroy()
+    {
+        EventManager.NearBeginBoss -= nearBeginBossHandler;
+        EventManager.EndBoss -= endBossHandler;
+        EventManager.DeadEnd -= endBossHandler;
+    }
+
     private void OnEnable()
     {
         if(GameplayData.TotalMeters >= Database.LoadHighscore() || boss)

@@ -29,6 +29,12 @@ public class UITimeBarPanel : MonoBehaviour
         EventManager.CheckpointCrossing += checkpointCrossingHandler;
     }
 
+    private void OnDestroy()
+    {
+        EventManager.EndRace -= endRaceHandler;
+        EventManager.CheckpointCrossing -= checkpointCrossingHandler;
+    }
+
     private void OnEnable()
     {
         StartCoroutine(updateCheckpointTime());

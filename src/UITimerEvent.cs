@@ -13,6 +13,11 @@ public class UITimerEvent : MonoBehaviour
         EventManager.InitBoss += initEventHandler;
     }
 
+    private void OnDestroy()
+    {
+        EventManager.InitBoss -= initEventHandler;
+    }
+
     private void initEventHandler(object sender, GameplayEventArgs e)
     {
         label.text = Mathf.CeilToInt(e.EventDuration).ToString() + '"';

@@ -4,7 +4,7 @@
  * an upgrade or a coin save, it reruns updateState. That step looks up the price of the player's
  * next level for this upgrade type and enables and tints the button only when the coins cover it.
  * The upgrade and coin subscriptions follow OnEnable and OnDisable, so they refresh the button
- * only while it is enabled; the focus subscription is made once in Awake.
+ * only while it is enabled; the focus subscription lasts from Awake to OnDestroy.
  */
 using UnityEngine;
 using System.Collections;
@@ -33,6 +33,11 @@ public class UIUpgrade : MonoBehaviour
 	{
         btt = transform.GetComponent<UIButton>();
         EventManager.FocusPlayer += focusPlayerHandler;
+	}
+
+	void OnDestroy ()
+	{
+        EventManager.FocusPlayer -= focusPlayerHandler;
 	}
 
 	void OnEnable ()
@@ -101,7 +106,8 @@ public class UIUpgrade : MonoBehaviour
 
 	void saveCoinsHandler(object sender, System.EventArgs e)
 	{
-		StartCoroutine(updateState(currentPlayer));				
+		if(currentPlayer != -1)
+			StartCoroutine(updateState(currentPlayer));				
 	}
 
 	IEnumerator updateState (int currentPlayer)

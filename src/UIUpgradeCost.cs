@@ -1,7 +1,7 @@
 /*
  * Shows the coin price of the focused player's next upgrade of one type on the label it sits on.
- * Events are subscribed once in Awake, so upgrades refresh the price even while hidden. Focus
- * changes update the text only while active and otherwise just record the player for OnEnable.
+ * Events are subscribed once in Awake and removed in OnDestroy. Focus changes and upgrades update
+ * the text only while active; otherwise OnEnable shows the recorded player's price.
  */
 using UnityEngine;
 using System.Collections;
@@ -36,6 +36,27 @@ public class UIUpgradeCost : MonoBehaviour
         }
 	}
 
+	void OnDestroy ()
+	{
+		EventManager.FocusPlayer -= focusPlayerHandler;
+
+        switch (upgradeType)
+        {
+            case CoreConfig.UpgradeType.Speed:
+                EventManager.UpgradeSpeed -= upgradeHandler;
+                break;
+            case CoreConfig.UpgradeType.Combo:
+                EventManager.UpgradeCombo -= upgradeHandler;
+                break;
+            case CoreConfig.UpgradeType.Turbo:
+                EventManager.UpgradeTurbo -= upgradeHandler;
+                break;
+            case CoreConfig.UpgradeType.Hit:
+                EventManager.UpgradeHit -= upgradeHandler;
+                break;
+        }
+	}
+
 	void OnEnable ()
 	{
 		if(currentPlayer != -1)
@@ -54,8 +75,10 @@ public class UIUpgradeCost : MonoBehaviour
 
 	void upgradeHandler (object sender, UpgradeEventArgs e)
 	{
-		// Uses the player carried by the upgrade event, not the stored one.
-		StartCoroutine(updateCost(e.FocusedPlayer));
+		// Uses the player carried by the upgrade event, not the stored one; a hidden label is
+		// refreshed by OnEnable.
+		if (gameObject.activeInHierarchy)
+			StartCoroutine(updateCost(e.FocusedPlayer));
 	}
 
 	IEnumerator updateCost (int currentPlayer)

@@ -36,6 +36,11 @@ public class UIXP : MonoBehaviour
 		updateXp();
 	}
 
+	void OnDestroy ()
+	{
+		EventManager.UpdatedXp -= updatedXpHandler;
+	}
+
 	void OnEnable()
 	{		
 		if(uiScreen == UIScreen.Score)
@@ -102,7 +107,7 @@ public class UIXP : MonoBehaviour
 
 		yield return coroutine1;
 
-		coroutine2 = StartCoroutine(lerpUpdateXp(0, Mathf.CeilToInt(currentXP), Mathf.CeilToInt(currentXP / 20)));
+		coroutine2 = StartCoroutine(lerpUpdateXp(0, Mathf.CeilToInt(currentXP), Mathf.CeilToInt(currentXP / 20f)));
 	}
 
 	void resetCoroutine ()

@@ -4,7 +4,8 @@ using UnityEngine;
 using UnityHost;
 using Xunit;
 
-// The racing character's animations, the flashing lights, the wheels and the boss's floating text.
+// The racing character's animations, the flashing lights, the wheels, the boss's floating text, and the scene's
+// objects leaving the game's events when they go.
 public class SceneScriptTests : GameTest
 {
 	// A race on an empty road with the given character, the first two unlocked.
@@ -157,5 +158,20 @@ public class SceneScriptTests : GameTest
 		}
 		// It has followed the boss to the left lane.
 		Assert.True(text.transform.position.x < 0);
+	}
+
+	// Unloading the scene destroys its objects: none may stay behind as a handler of the game's static events, where
+	// the next event would run it on a destroyed object.
+	[Fact]
+	public void TheSceneLeavesNoHandlerOnTheGameEventsOnceUnloaded()
+	{
+		StartRace(0);
+		Engine.Reset();
+		List<string> left = new List<string>();
+		foreach (System.Type t in new[] { typeof(EventManager), typeof(AlleTro.Bridge) })
+			foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+				if (f.GetValue(null) is System.Delegate d)
+					left.AddRange(d.GetInvocationList().Where(h => h.Target is Object o && o == null).Select(h => f.Name + ": " + h.Method.DeclaringType.Name));
+		Assert.Empty(left);
 	}
 }
