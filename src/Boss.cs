@@ -14,7 +14,7 @@ public class Boss : Character
 {
     private bool initialized = false;
     private Vector3 zero;
-    private Vector3 fw;
+    private Vector3 fw = Vector3.forward;
     
     private GameObject myGo;
     private float approachingDistToPlayer;

@@ -301,7 +301,7 @@ public abstract class Opponent : Character
 	// ---------------------------------------------------------------
 	private void updateShots()
 	{
-		if (GameplayData.Shots == GameShots.Disable && canShoot && GameplayData.ComboAmount > 0 &&
+		if (GameplayData.Shots == GameShots.Enable && canShoot && GameplayData.ComboAmount > 0 &&
 			GameplayData.RaceTime - lastShotTime > timeBetweenShots)
 		{
 			lastShotTime	= GameplayData.RaceTime;

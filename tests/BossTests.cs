@@ -107,6 +107,8 @@ public class BossTests : GameTest
 		Engine.Run(0.5f);
 		Assert.False(boss.GetComponent<BoxCollider>().enabled);
 		Assert.True(boss.transform.position.y > 1);
+		// The blast throws the boss forward, past the player.
+		Assert.True(Speed(boss) > Speed(Racer) + 20);
 	}
 
 	// The boss gets away when the time runs out, or when the player, slowed, lets the gap grow to the lose distance.

@@ -167,6 +167,21 @@ public class TrafficTests : GameTest
 		Assert.Equal("slipstream_active", marker.GetComponent<MeshRenderer>().material.name);
 	}
 
+	// While the player has combos, opponents allowed to shoot fire every two seconds, only with shots enabled.
+	[Theory]
+	[InlineData(GameShots.Enable)]
+	[InlineData(GameShots.Disable)]
+	public void OpponentsShootAtAPlayerWithCombosWhenShotsAreEnabled(GameShots shots)
+	{
+		StartRace(60, Kind(PoolObjType.Opponent, 3));
+		GameplayData.Shots = shots;
+		int fired = 0;
+		EventManager.OpponentShot += (s, e) => fired++;
+		EventManager.OnAddCombo(1);
+		Engine.Run(4);
+		Assert.Equal(shots == GameShots.Enable, fired > 0);
+	}
+
 	[Fact]
 	public void EveryFifthComboAddsExtraTimeAndCombosStopAtTheMaximum()
 	{
