@@ -326,7 +326,7 @@ abstract public class Player : Character
                 || e.Shot != lastCollisionObj){
 
                 lastCollisionTime = GameplayData.RaceTime;
-                lastCollisionObj = gameObject;
+                lastCollisionObj = e.Shot;
                 lastCollisionOpp = null;
                 hit(true, false, e.Shot.transform.position, transform, 3000f, 20000f) ;
             }
@@ -571,6 +571,8 @@ abstract public class Player : Character
             rotate = true;
             rotationSpeed = sp;
             rotationTarget = target;
+        }else{
+            shadow.gameObject.SetActive(true);
         }
     }
 

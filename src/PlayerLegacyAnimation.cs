@@ -25,6 +25,7 @@ public class PlayerLegacyAnimation : PlayerAnimation
 	protected override void run (bool fade)
 	{
 		if (anim != null && !anim.IsPlaying ("Run")) {
+			resetSlowMotion ();
 			currentAnim = "Run";
 			if (fade)
 				anim.CrossFade (currentAnim);
@@ -151,7 +152,7 @@ public class PlayerLegacyAnimation : PlayerAnimation
 			resetSlowMotion ();
 			currentAnim = "SlipSteam";
 			anim.CrossFade (currentAnim);
-			anim [currentAnim].speed = runSpeed;
+			anim [currentAnim].speed = slipSteamSpeed;
 		}
 	}
 	

@@ -50,7 +50,7 @@ public class SceneScriptTests : GameTest
 		Engine.Broadcast("OnApplicationPause", false);
 		Assert.Equal(0f, anim["SlipSteam"].speed);
 		Engine.Run(2.1f);
-		Assert.Equal(legacy.runSpeed, anim["SlipSteam"].speed);
+		Assert.Equal(legacy.slipSteamSpeed, anim["SlipSteam"].speed);
 
 		// Time out slows the clip down, then the character dies.
 		while (GameplayData.GameplayState == Gameplay.State.Racing) Engine.Frame(1f / 60f);
