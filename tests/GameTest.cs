@@ -24,7 +24,7 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("REVMOB_NO_FILL", null);
 		Environment.SetEnvironmentVariable("ADMOB_NO_FILL", null);
 		Engine.Reset();
-		// A scene loads once in the game: listeners that objects add in Awake and never remove go with the process.
+		// Each test starts with no listener on the static events, so that none left by an earlier test runs in it.
 		foreach (Type t in new[] { typeof(EventManager), typeof(AlleTro.Bridge), typeof(Application) })
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 				if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
