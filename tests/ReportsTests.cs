@@ -26,6 +26,8 @@ public class ReportsTests : GameTest
 	{
 		Engine.Reset();
 		typeof(Application).GetField("logMessageReceived", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		foreach (FieldInfo f in typeof(EventManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 		BreadCrumbsReport.lastReport = null;
 		ExceptionsReport.lastReport = null;
 		Console.SetIn(new StringReader(string.Join("\n", commands)));
@@ -78,6 +80,11 @@ public class ReportsTests : GameTest
 		Run();
 		Assert.Equal(log, ExceptionsReport.lastReport.text);
 		Assert.Equal((512, 288), (ExceptionsReport.lastReport.screenshot.width, ExceptionsReport.lastReport.screenshot.height));
+		// Unsent, the earlier exception stays in the log ahead of the new run's.
+		Run("crash");
+		string both = File.ReadAllText(Data("cache/ExceptionsLog.txt"));
+		Assert.StartsWith(log, both);
+		Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(both, @"(?m)^ +\d+\.\d+: ").Count);
 	}
 
 	[Fact]

@@ -2,9 +2,10 @@
  * Records exceptions reported through Unity's log callback into a capped text file in the
  * temporary cache folder, optionally with a screen capture, and exposes what the previous run
  * left. Load stores the limits, copies existing files into lastReport and opens currentReport on
- * the same paths. It then subscribes a handler that, for exceptions only, appends the message and
- * stack trace and may trigger a capture. A screenshot is scaled down to the size limit when it is
- * read. RemoveAll deletes both files after the previous report has been sent.
+ * the same paths, keeping the earlier lines. It then subscribes a handler that, for exceptions only,
+ * appends the message and stack trace and may trigger a capture. A screenshot is scaled down to the
+ * size limit when it is read. RemoveAll deletes the sent lines and the screenshot after the previous
+ * report has been sent.
  */
 using System;
 using System.IO;
@@ -40,6 +41,7 @@ namespace Reports
         private string logPath;
         private string screenshotPath;
         private Queue<string> logLines;
+        private int earlierLines; // lines of the previous runs in logLines, not sent yet
 
         public ExceptionsReport(string logPath, string screenshotPath)
         {
@@ -53,6 +55,8 @@ namespace Reports
                 {
                     text = File.ReadAllText(logPath);
                     time = File.GetLastWriteTimeUtc(logPath);
+                    foreach (string line in File.ReadAllLines(logPath)) logLines.Enqueue(line);
+                    earlierLines = logLines.Count;
                 }
 
                 if (File.Exists(screenshotPath))
@@ -79,7 +83,7 @@ namespace Reports
             if (File.Exists(Path.Combine(UnityEngine.Application.temporaryCachePath, LOG_FILE_NAME)))
             {
                 // Created before currentReport logs anything, so it keeps the previous run's log
-                // and screenshot.
+                // and screenshot; currentReport starts from the same lines and adds this run's.
                 lastReport = new ExceptionsReport(Path.Combine(UnityEngine.Application.temporaryCachePath, LOG_FILE_NAME), GetScreenshotPath());
             }
             currentReport = new ExceptionsReport(Path.Combine(UnityEngine.Application.temporaryCachePath, LOG_FILE_NAME), GetScreenshotPath());
@@ -139,6 +143,15 @@ namespace Reports
                 {
                     File.Delete(fullLogPath);
                 }
+                // The sent lines leave the log; this run's lines stay in it for the next report.
+                while (currentReport != null && currentReport.earlierLines-- > 0)
+                {
+                    currentReport.logLines.Dequeue();
+                }
+                if (currentReport != null && currentReport.logLines.Count > 0)
+                {
+                    File.WriteAllLines(fullLogPath, currentReport.logLines.ToArray());
+                }
             }
             catch (System.IO.IOException e)
             {
@@ -185,6 +198,7 @@ namespace Reports
             while (logLines.Count > maxExceptionLines)
             {
                 logLines.Dequeue();
+                earlierLines--;
             }
             try
             {
