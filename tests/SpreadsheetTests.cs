@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -222,6 +223,17 @@ public class SpreadsheetTests : GameTest, IDisposable
 		Engine.Run(1);
 		Assert.Equal(new[] { "1" }, got);
 		Assert.Contains("connection timed out (local)", Output);
+
+		// The timeout of a fetch that ended early answers no later fetch: without a cache, its error comes.
+		Serve("1");
+		gss.GetData(d => got.Add(d.version), () => got.Add("error"));
+		Assert.True(Until(() => got.Count > 1));
+		File.Delete(CacheFile);
+		Serve("2", broken: true);
+		gss.GetData(d => got.Add(d.version), () => got.Add("error"));
+		Assert.True(Until(() => Count("the data json format is not correct") == 6));
+		Engine.Run(1);
+		Assert.Equal(new[] { "1", "1", "error" }, got);
 	}
 
 	// A failed update that is not forced, or a check answered with nothing, leaves the cached version in use.
@@ -257,6 +269,13 @@ public class SpreadsheetTests : GameTest, IDisposable
 
 		using (FileStream s = File.Create(CacheFile)) formatter.Serialize(s, json);
 		Assert.Equal("3", gss.GetTempData().version);
+		// The build date reads the same on any device; a root that is no object is no data.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+		try { Assert.Equal(new DateTime(2017, 3, 1), gss.GetTempData().buildDate); }
+		finally { CultureInfo.CurrentCulture = culture; }
+		using (FileStream s = File.Create(CacheFile)) formatter.Serialize(s, "[" + json + "]");
+		Assert.Null(gss.GetTempData());
 	}
 
 	public new void Dispose()

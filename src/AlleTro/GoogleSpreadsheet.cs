@@ -194,6 +194,7 @@ namespace AlleTro
         /// </summary>
         private DataCallBack currentCallBack;
         private DataErrorCallBack currentErrorCallBack;
+        private Coroutine localTimeout;
 
         // Serializers
         private BinaryFormatter formatter = new BinaryFormatter { Binder = new StringOnlyBinder() };
@@ -262,6 +263,11 @@ namespace AlleTro
                 obtainingData = true;
                 currentCallBack = callBack;
                 currentErrorCallBack = errorCallBack;
+                // The timeout of an earlier fetch must not answer this one.
+                if (localTimeout != null)
+                {
+                    StopCoroutine(localTimeout);
+                }
             }
 
             //Check if application Version changed... if so let's retreieve local data cache and check if data needs to be updated
@@ -287,7 +293,7 @@ namespace AlleTro
                 // Starts a race: if the version check and any download have not finished within
                 // updatingDataTimeout seconds, the cached data is delivered to the pending
                 // callback anyway.
-                StartCoroutine(LocalTimeoutCallBackCoroutine(offlineData));
+                localTimeout = StartCoroutine(LocalTimeoutCallBackCoroutine(offlineData));
 
                 // CheckVersionData stamps the last check time before the request, so the periodic
                 // recheck waits a full interval even if this check fails.
@@ -580,8 +586,8 @@ namespace AlleTro
         private Data ParseJsonData(string jsonString)
         {
             Data data = null;
-            // Cast to JsonObject because the payload root must be an object with named keys.
-            JsonObject json = (JsonObject)JsonNode.ParseJsonString(jsonString);
+            // The payload root must be an object with named keys; any other root counts as corrupt.
+            JsonObject json = JsonNode.ParseJsonString(jsonString) as JsonObject;
             if (json != null)
             {
                 // A payload missing any of the four keys yields null, which every caller treats as
@@ -597,7 +603,7 @@ namespace AlleTro
                     data.build = (int)json[BUILD_KEY];
                     // buildDate arrives as a string in the JSON and is parsed into a DateTime
                     // here.
-                    data.buildDate = DateTime.Parse((string)json[BUILDDATE_KEY]);
+                    data.buildDate = DateTime.Parse((string)json[BUILDDATE_KEY], System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
             return data;
@@ -787,8 +793,8 @@ namespace AlleTro
                 timer += Time.unscaledDeltaTime;
                 yield return null;
             }
-            // Runs whether or not the fetch has ended; if the callback was already consumed it
-            // only resets obtainingData.
+            // Runs whether or not the fetch has ended, unless a later fetch stopped it; if the
+            // callback was already consumed it only resets obtainingData.
             CallCurrentCallBack(data, "connection timed out (local)");
         }
 
