@@ -31,6 +31,11 @@ public class CrossPromotion : MonoBehaviour
 
 		initCrossPromotion();
 	}
+
+	private void OnDestroy()
+	{
+		EventManager.EndRace -= new EventHandler<EventArgs>(endRaceHandler);
+	}
 	#endregion
 	
 	#region Public Methods

@@ -107,6 +107,12 @@ public class CrossPromotionTests : GameTest
 		Click("CrossPromotionIcon");
 		Assert.Equal(1, Count("store product shown: market://details?id=com.studio.tilepuzzle"));
 		Assert.Equal(1, Count("analytics event: CrossPromotion, Tile Puzzle, 2"));
+
+		// Once destroyed, the icon leaves the race's end alone.
+		CrossPromotion promotion = CrossPromotion.Instance;
+		UnityEngine.Object.Destroy(promotion);
+		EventManager.OnEndRace();
+		Assert.Equal(1, promotion.GetIndex());
 	}
 
 	[Fact]

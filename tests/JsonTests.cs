@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using PellaLio;
 using Xunit;
 
@@ -47,6 +48,15 @@ public class JsonTests
 		Assert.Equal(3000000000L, numbers[1].ValueObject);
 		Assert.Equal(150.0, numbers[2].ValueObject);
 		Assert.Equal("0.25", numbers[3].ToJsonString());
+		// Numbers are written with a dot whatever the culture.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Assert.Equal("[-12,3000000000,150,0.25]", numbers.ToJsonString());
+			Assert.Equal("1.5", new ZenneTro.JsonBasic(1.5f).ToJsonString());
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 		Assert.Throws<InvalidCastException>(() => (int)numbers);
 		Assert.Throws<InvalidOperationException>(() => numbers["k"]);
 		Assert.Throws<InvalidOperationException>(() => numbers[0][0]);

@@ -1,7 +1,7 @@
 /*
  * Wraps one boxed value as a JSON node and writes it as JSON text: null becomes the null literal,
  * strings are escaped and quoted, booleans become the lowercase literals, and any other value is
- * written with its own ToString.
+ * written with its invariant-culture text, so numbers keep a dot as the decimal separator.
  */
 using System;
 
@@ -35,7 +35,7 @@ namespace PellaLio
 
 		public override string ToString ()
 		{
-			return m_value.ToString();
+			return m_value == null ? STRING_LITERAL_NULL : m_value.ToString();
 		}
 
 		public override string ToJsonString()
@@ -57,7 +57,7 @@ namespace PellaLio
 				return (bool)m_value == true ? STRING_LITERAL_TRUE : STRING_LITERAL_FALSE;
 			}
 
-			return m_value.ToString();
+			return Convert.ToString(m_value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -21,7 +21,7 @@ public class JsonBasic :  JsonNode
     }
     public override string ToString( )
     {
-        return m_value.ToString( );
+        return m_value == null ? STRING_LITERAL_NULL : m_value.ToString( );
     }
 
     public override string ToJsonString() 
@@ -45,7 +45,7 @@ public class JsonBasic :  JsonNode
 
         }else
         {
-            return m_value.ToString();
+            return Convert.ToString(m_value, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }
