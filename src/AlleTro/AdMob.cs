@@ -14,7 +14,7 @@ namespace AlleTro
     {
         public enum AdStates { AdLoaded, AdFailed, AdOpened, AdClosed };
 
-        public Queue adEvents = new Queue();
+        public Queue adEvents = Queue.Synchronized(new Queue());
 
         public class AdEvent
         {
@@ -59,7 +59,7 @@ namespace AlleTro
 
         public void Destroy()
         {
-            Destroy(this);
+            Destroy(gameObject);
         }
     }
     

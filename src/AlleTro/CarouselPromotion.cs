@@ -54,10 +54,12 @@ namespace AlleTro
                         icon = www.texture;
                         if (!SaveCacheTexture(icon, iconUrl))
                         {
+                            www.Dispose();
                             callBack(false);
                             yield break;
                         }
                     }
+                    www.Dispose();
                 }
 
                 string imageUrl = imageFile.Url.ToString().Replace(" ", "%20");
@@ -73,10 +75,12 @@ namespace AlleTro
                         image = www.texture;
                         if (!SaveCacheTexture(image, imageUrl))
                         {
+                            www.Dispose();
                             callBack(false);
                             yield break;
                         }
                     }
+                    www.Dispose();
                 }
 
                 callBack(checkValidPromotion());

@@ -83,7 +83,7 @@ namespace AlleTro
                 {
                     CrossPromotionsGameObjectSingleton.GetComponent().StartCoroutine(QueryPromotions(promotionTag, tags, promotionTypes, (Promotions onlinePromotions) =>
                     {
-                        if (onlinePromotions != null)
+                        if (onlinePromotions != null && callBack != null)
                         {
                             Log("Promotions Time not expired and not cached promotions");
                             callBack(onlinePromotions);

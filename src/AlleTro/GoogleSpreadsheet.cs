@@ -657,6 +657,7 @@ namespace AlleTro
             if (!www.isDone || !string.IsNullOrEmpty(www.error))
             {
                 LogError("check online version connection error " + gameObject + www.error);
+                www.Dispose();
                 Log("checked offline version mustUpdate:" + mustUpdate + " forceUpdate:" + forceUpdate);
                 // Connection errors still go to callBack, not errorCallBack, with the saved flags;
                 // with nothing saved both are false and GetData keeps the cached data.
@@ -665,6 +666,7 @@ namespace AlleTro
             }
             // Success
             string responseString = Encoding.UTF8.GetString(www.bytes);
+            www.Dispose();
             if (responseString.Length > 0)
             {
                 //Check that there was update (mustUpdate = true)
@@ -718,6 +720,7 @@ namespace AlleTro
                 // Network failure reports through errorCallBack, which GetOnlineDataRecursive
                 // turns into a retry or a fallback.
                 LogError("Connection error : " + www.error);
+                www.Dispose();
                 if (errorCallBack != null)
                 {
                     errorCallBack();
@@ -726,6 +729,7 @@ namespace AlleTro
             }
 
             string dataString = Encoding.UTF8.GetString(www.bytes);
+            www.Dispose();
 
             if (dataString.Length > 0)
             {

@@ -49,10 +49,12 @@ namespace AlleTro
                         icon = www.texture;
                         if (!SaveCacheTexture(icon, iconUrl))
                         {
+                            www.Dispose();
                             callBack(false);
                             yield break;
                         }
                     }
+                    www.Dispose();
                 }
                 callBack(checkValidPromotion());
             }

@@ -133,12 +133,14 @@ namespace Reports
                 if (www.responseHeaders["STATUS"].Contains("200") || www.responseHeaders["STATUS"].Contains("202"))
                 {
                     Debug.Log("[REPORTS] last report sent");
+                    www.Dispose();
                     RemoveLastReportData();
                     yield break; // Leave because there was success
                 }
             }
 
             Debug.Log("[REPORTS] last report not sent (maybe no internet connection)");
+            www.Dispose();
         }
 
         private static WWWForm CreateLastReportForm()
