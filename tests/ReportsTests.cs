@@ -67,6 +67,11 @@ public class ReportsTests : GameTest
 
 		Run();
 		Assert.Equal(string.Join("\n", lines) + "\n", BreadCrumbsReport.lastReport.text);
+		// Unsent, the earlier trail stays ahead of the new run's.
+		Run("crumb menu");
+		string[] all = File.ReadAllLines(Data("cache/BreadCrumbsLog.txt"));
+		Assert.Equal(lines, all[..2]);
+		Assert.Matches(@"^    1\.\d{10}: menu$", all[2]);
 	}
 
 	[Fact]

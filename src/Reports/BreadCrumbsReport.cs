@@ -1,9 +1,9 @@
 /*
  * Keeps a rolling trail of numbered, time-stamped messages in a text file under the temporary
  * cache folder, and exposes the trail left by the previous run. Load must run first: it copies any
- * existing file into lastReport and opens currentReport on the same path. After that, Log appends
- * through currentReport and rewrites the whole file each time. RemoveAll deletes the file once the
- * previous trail has been sent.
+ * existing file into lastReport and opens currentReport on the same path, keeping the earlier lines.
+ * After that, Log appends through currentReport and rewrites the whole file each time. RemoveAll
+ * deletes the sent lines once the previous trail has been sent.
  */
 using System;
 using System.IO;
@@ -34,6 +34,7 @@ namespace Reports
         private int logNumber;
         private string logPath;
         private Queue<string> logLines;
+        private int earlierLines; // lines of the previous runs in logLines, not sent yet
 
         public BreadCrumbsReport(string path)
         {
@@ -47,6 +48,8 @@ namespace Reports
                 {
                     text = File.ReadAllText(logPath);
                     time = File.GetLastWriteTimeUtc(logPath);
+                    foreach (string line in File.ReadAllLines(logPath)) logLines.Enqueue(line);
+                    earlierLines = logLines.Count;
                 }
             }
             catch (System.IO.IOException e)
@@ -62,8 +65,7 @@ namespace Reports
             if (File.Exists(Path.Combine(Application.temporaryCachePath, FILE_NAME)))
             {
                 // Built before currentReport writes anything, so it holds the previous run's text.
-                // The queue of currentReport starts empty, so its first message overwrites that
-                // file.
+                // The queue of currentReport starts with the same lines and adds this run's.
                 lastReport = new BreadCrumbsReport(Path.Combine(Application.temporaryCachePath, FILE_NAME));
             }
             currentReport = new BreadCrumbsReport(Path.Combine(Application.temporaryCachePath, FILE_NAME));
@@ -95,6 +97,15 @@ namespace Reports
                 {
                     File.Delete(fullLogPath);
                 }
+                // The sent lines leave the log; this run's lines stay in it for the next report.
+                while (currentReport != null && currentReport.earlierLines-- > 0)
+                {
+                    currentReport.logLines.Dequeue();
+                }
+                if (currentReport != null && currentReport.logLines.Count > 0)
+                {
+                    File.WriteAllLines(fullLogPath, currentReport.logLines.ToArray());
+                }
             }
             catch (System.IO.IOException e)
             {
@@ -108,9 +119,10 @@ namespace Reports
             // Example: for message 7 at 1000 seconds since the epoch, the line is "    7.1000:
             // text", with the number right-aligned in five characters.
             logLines.Enqueue(string.Format("{0,5:###}", logNumber) + "." + GetEpochTime() + ": " + message);
-            if (logNumber > breadCrumbsMaxlines)
+            while (logLines.Count > breadCrumbsMaxlines)
             {
                 logLines.Dequeue();
+                earlierLines--;
             }
             try
             {
