@@ -26,8 +26,6 @@ public class ReportsTests : GameTest
 	{
 		Engine.Reset();
 		typeof(Application).GetField("logMessageReceived", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		foreach (FieldInfo f in typeof(EventManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
-			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 		BreadCrumbsReport.lastReport = null;
 		ExceptionsReport.lastReport = null;
 		Console.SetIn(new StringReader(string.Join("\n", commands)));
