@@ -301,14 +301,14 @@ namespace AlleTro
             return !GetInstalledBundleIds().Contains(bundleId);
         }
 
-        private static void SavePromotionsCache(string promotionId, Promotions promotions)
+        private static void SavePromotionsCache(string promotionTag, Promotions promotions)
         {
             SurrogateSelector surrogateSelector = new SurrogateSelector();
             surrogateSelector.AddSurrogate(typeof(Texture2D), new StreamingContext(StreamingContextStates.All), new Texture2DSerializationSurrogate());
 
             BinaryFormatter bf = new BinaryFormatter();
             bf.SurrogateSelector = surrogateSelector;
-            FileStream file = new FileStream(Path.Combine(GetTemporaryPath(), promotionId + PROMOTIONS_CACHE_FILENAME), FileMode.Create);
+            FileStream file = new FileStream(Path.Combine(GetTemporaryPath(), promotionTag + PROMOTIONS_CACHE_FILENAME), FileMode.Create);
 
             try
             {
@@ -362,9 +362,9 @@ namespace AlleTro
             return DateTime.MinValue;
         }
 
-        private static void SavePromotionsCacheExpirationDate(string promotionId, DateTime date)
+        private static void SavePromotionsCacheExpirationDate(string promotionTag, DateTime date)
         {
-            PlayerPrefs.SetString(promotionId + PROMOTIONS_CACHE_EXPIRATION_DATE_KEY, date.ToBinary().ToString());
+            PlayerPrefs.SetString(promotionTag + PROMOTIONS_CACHE_EXPIRATION_DATE_KEY, date.ToBinary().ToString());
         }
 
         private static HashSet<string> GetInstalledBundleIds()
