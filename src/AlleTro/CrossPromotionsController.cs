@@ -374,20 +374,20 @@ namespace AlleTro
                 installedBundleIds = new HashSet<string>();
                 installedBundleIds.Add(Application.bundleIdentifier);
 #if UNITY_ANDROID
-                AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                if (up != null)
+                AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                if (unityPlayer != null)
                 {
-                    AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+                    AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
                     if (currentActivity != null)
                     {
                         AndroidJavaClass packageManagerClass = new AndroidJavaClass("android.content.pm.PackageManager");
                         if (packageManagerClass != null)
                         {
                             int GET_ALL_APPS_FLAG = packageManagerClass.GetStatic<int>("GET_META_DATA");
-                            AndroidJavaObject packages = currentActivity.Call<AndroidJavaObject>("getPackageManager");
-                            if (packages != null)
+                            AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
+                            if (packageManager != null)
                             {
-                                AndroidJavaObject applicationInfoList = packages.Call<AndroidJavaObject>("getInstalledApplications", GET_ALL_APPS_FLAG);
+                                AndroidJavaObject applicationInfoList = packageManager.Call<AndroidJavaObject>("getInstalledApplications", GET_ALL_APPS_FLAG);
                                 if (applicationInfoList != null)
                                 {
                                     int numInstalledApps = applicationInfoList.Call<int>("size");
