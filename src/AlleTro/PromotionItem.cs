@@ -61,7 +61,7 @@ namespace AlleTro
             }
         }
 
-        public delegate void IsValidPromotionCallback(bool IPromotion);
+        public delegate void IsValidPromotionCallback(bool isValid);
 
         public static List<string> GetClassTypeNames()
         {
