@@ -136,8 +136,7 @@ namespace AlleTro
 
         public static AdMobAds Create(string adUnit)
         {
-            AdMobAds result = new AdMobAds(adUnit);
-            return result;
+            return new AdMobAds(adUnit);
         }
     }
 }

@@ -807,9 +807,8 @@ namespace AlleTro
         /// </summary>
         private IEnumerator WaitTime(float seconds, WaitCallBack callBack)
         {
-            WaitCallBack thisCallBack = callBack;
             yield return new WaitForSecondsRealtime(seconds);
-            thisCallBack();
+            callBack();
         }
 
 
