@@ -59,7 +59,7 @@ namespace Reports
         /// Null when the settings asset cannot be loaded; the rest of the flow then never runs, and
         /// the later methods rely on that when they read it without a null check.
         /// </summary>
-        public static ReportsSettings reports;
+        public static ReportsSettings settings;
 
         /// <summary>
         /// Unity calls this once by itself when the runtime starts, so no scene object is needed to
@@ -68,18 +68,18 @@ namespace Reports
         [RuntimeInitializeOnLoadMethod]
         private static void CheckReports()
         {
-            reports = ReportsSettings.GetInstance();
+            settings = ReportsSettings.GetInstance();
 
-            if (reports != null)
+            if (settings != null)
             {
-                if (reports.attachBreadcrumbsReport)
+                if (settings.attachBreadcrumbsReport)
                 {
-                    BreadCrumbsReport.Load(reports.breadcrumbsReportMaxLines);
+                    BreadCrumbsReport.Load(settings.breadcrumbsReportMaxLines);
                 }
 
-                if (reports.attachExceptionsReport)
+                if (settings.attachExceptionsReport)
                 {
-                    ExceptionsReport.Load(reports.exceptionsReportMaxLines, reports.attachExceptionScreenshot, reports.exceptionScreenShotMaxSize);
+                    ExceptionsReport.Load(settings.exceptionsReportMaxLines, settings.attachExceptionScreenshot, settings.exceptionScreenShotMaxSize);
                 }
 
                 // Runs after both Load calls, so the lastReport snapshots exist when the form is
@@ -96,7 +96,7 @@ namespace Reports
         {
             // An upload happens only when crash reporting is on and Unity holds a crash report;
             // exception and breadcrumb logs are never sent by themselves.
-            if (reports.sendCrashReports)
+            if (settings.sendCrashReports)
             {
                 Debug.Log("[REPORTS] checking last report");
                 if (UnityEngine.CrashReport.lastReport != null)
@@ -166,7 +166,7 @@ namespace Reports
 
             // Each attachment is added only when its setting is on and a previous report exists,
             // so a disabled or absent source sends nothing.
-            if (reports.sendCrashReports && UnityEngine.CrashReport.lastReport != null)
+            if (settings.sendCrashReports && UnityEngine.CrashReport.lastReport != null)
             {
 
                 reportForm.AddBinaryData(
@@ -176,7 +176,7 @@ namespace Reports
                 );
             }
 
-            if (reports.attachExceptionsReport && ExceptionsReport.lastReport != null)
+            if (settings.attachExceptionsReport && ExceptionsReport.lastReport != null)
             {
                 reportForm.AddBinaryData(
                     EXCEPTIONS_LOG_KEY,
@@ -185,18 +185,18 @@ namespace Reports
                 );
                 // The screenshot is re-encoded as JPEG at the configured quality, from the texture
                 // that was already resized when it was read.
-                if (reports.attachExceptionScreenshot && ExceptionsReport.lastReport.screenshot != null)
+                if (settings.attachExceptionScreenshot && ExceptionsReport.lastReport.screenshot != null)
                 {
 
                     reportForm.AddBinaryData(
                     SCREENSHOT_IMAGE_KEY,
-                    ExceptionsReport.lastReport.screenshot.EncodeToJPG(reports.exceptionScreenShotQuality),
+                    ExceptionsReport.lastReport.screenshot.EncodeToJPG(settings.exceptionScreenShotQuality),
                     SCREENSHOT_FILE_PREFIX + GetFormatedDateFileSufix(ExceptionsReport.lastReport.time, "jpg")
                     );
                 }
             }
 
-            if (reports.attachBreadcrumbsReport && BreadCrumbsReport.lastReport != null)
+            if (settings.attachBreadcrumbsReport && BreadCrumbsReport.lastReport != null)
             {
                 reportForm.AddBinaryData(
                     BREADCRUMBS_LOG_KEY,
@@ -214,17 +214,17 @@ namespace Reports
         /// </summary>
         private static void RemoveLastReportData()
         {
-            if (reports.sendCrashReports)
+            if (settings.sendCrashReports)
             {
                 UnityEngine.CrashReport.RemoveAll();
             }
 
-            if (reports.attachExceptionsReport)
+            if (settings.attachExceptionsReport)
             {
                 ExceptionsReport.RemoveAll();
             }
 
-            if (reports.attachBreadcrumbsReport)
+            if (settings.attachBreadcrumbsReport)
             {
                 BreadCrumbsReport.RemoveAll();
             }
