@@ -301,14 +301,14 @@ namespace AlleTro
             return !GetInstalledBundleIds().Contains(bundleId);
         }
 
-        private static void SavePromotionsCache(string promotionId, Promotions promotions)
+        private static void SavePromotionsCache(string promotionTag, Promotions promotions)
         {
             SurrogateSelector surrogateSelector = new SurrogateSelector();
             surrogateSelector.AddSurrogate(typeof(Texture2D), new StreamingContext(StreamingContextStates.All), new Texture2DSerializationSurrogate());
 
             BinaryFormatter bf = new BinaryFormatter();
             bf.SurrogateSelector = surrogateSelector;
-            FileStream file = new FileStream(Path.Combine(GetTemporaryPath(), promotionId + PROMOTIONS_CACHE_FILENAME), FileMode.Create);
+            FileStream file = new FileStream(Path.Combine(GetTemporaryPath(), promotionTag + PROMOTIONS_CACHE_FILENAME), FileMode.Create);
 
             try
             {
@@ -362,9 +362,9 @@ namespace AlleTro
             return DateTime.MinValue;
         }
 
-        private static void SavePromotionsCacheExpirationDate(string promotionId, DateTime date)
+        private static void SavePromotionsCacheExpirationDate(string promotionTag, DateTime date)
         {
-            PlayerPrefs.SetString(promotionId + PROMOTIONS_CACHE_EXPIRATION_DATE_KEY, date.ToBinary().ToString());
+            PlayerPrefs.SetString(promotionTag + PROMOTIONS_CACHE_EXPIRATION_DATE_KEY, date.ToBinary().ToString());
         }
 
         private static HashSet<string> GetInstalledBundleIds()
@@ -374,20 +374,20 @@ namespace AlleTro
                 installedBundleIds = new HashSet<string>();
                 installedBundleIds.Add(Application.bundleIdentifier);
 #if UNITY_ANDROID
-                AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                if (up != null)
+                AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                if (unityPlayer != null)
                 {
-                    AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+                    AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
                     if (currentActivity != null)
                     {
                         AndroidJavaClass packageManagerClass = new AndroidJavaClass("android.content.pm.PackageManager");
                         if (packageManagerClass != null)
                         {
                             int GET_ALL_APPS_FLAG = packageManagerClass.GetStatic<int>("GET_META_DATA");
-                            AndroidJavaObject packages = currentActivity.Call<AndroidJavaObject>("getPackageManager");
-                            if (packages != null)
+                            AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
+                            if (packageManager != null)
                             {
-                                AndroidJavaObject applicationInfoList = packages.Call<AndroidJavaObject>("getInstalledApplications", GET_ALL_APPS_FLAG);
+                                AndroidJavaObject applicationInfoList = packageManager.Call<AndroidJavaObject>("getInstalledApplications", GET_ALL_APPS_FLAG);
                                 if (applicationInfoList != null)
                                 {
                                     int numInstalledApps = applicationInfoList.Call<int>("size");
