@@ -215,11 +215,11 @@ public abstract class Opponent : Character
 		accelChangeLaneEndX	= 50;
 		rotCoef				= 0.005f;
 
-		targetSpeed			= (int)behaviour == (int)OpponentBehaviour.Normal ? GameplayData.SpeedIniTraffic : GameplayData.SpeedIniSlowTraffic;
+		targetSpeed			= behaviour == OpponentBehaviour.Normal ? GameplayData.SpeedIniTraffic : GameplayData.SpeedIniSlowTraffic;
 		if (GameplayData.GameDirection == GameDirection.Backward)
 		{
 			targetSpeed = -targetSpeed;
-			rb.velocity		= new Vector3(0, 0, (int)behaviour == (int)OpponentBehaviour.Normal ? -GameplayData.SpeedIniTraffic : -GameplayData.SpeedIniSlowTraffic);
+			rb.velocity		= new Vector3(0, 0, behaviour == OpponentBehaviour.Normal ? -GameplayData.SpeedIniTraffic : -GameplayData.SpeedIniSlowTraffic);
 		}
 		else
 			rb.velocity		= zero;
@@ -227,7 +227,7 @@ public abstract class Opponent : Character
 
 	override protected void updateTargetSpeed()
 	{
-		targetSpeed			= (int)behaviour == (int)OpponentBehaviour.Normal ? GameplayData.SpeedIniTraffic : GameplayData.SpeedIniSlowTraffic;
+		targetSpeed			= behaviour == OpponentBehaviour.Normal ? GameplayData.SpeedIniTraffic : GameplayData.SpeedIniSlowTraffic;
 		if (GameplayData.GameDirection == GameDirection.Backward)
 			targetSpeed = -targetSpeed;
 		
@@ -317,7 +317,7 @@ public abstract class Opponent : Character
 	// Random change lane
 	private void opponentRandomChangeLaneHandler(object sender, OpponentRandomChangeLaneEventArgs e)
 	{
-		if (!e.Done && !IsChangingLane() && e.NewLane != currentLane && (int)behaviour != (int)OpponentBehaviour.Slow)
+		if (!e.Done && !IsChangingLane() && e.NewLane != currentLane && behaviour != OpponentBehaviour.Slow)
 			if (transform.position.z - GameplayData.Player.transform.position.z > minDistRandomLane)
 				if (transform.position.z - GameplayData.Player.transform.position.z < maxDistRandomLane)
 				{
