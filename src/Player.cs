@@ -266,8 +266,8 @@ abstract public class Player : Character
 
     protected override void updateForward(ref Vector3 force){
         if(rb.velocity.z <= targetSpeed){
-            float multiplierX = IsChangingLane() ? accelChangeLaneFactorZ : 1;
-            force.z = accelFw * multiplierX * Time.fixedDeltaTime;
+            float multiplierZ = IsChangingLane() ? accelChangeLaneFactorZ : 1;
+            force.z = accelFw * multiplierZ * Time.fixedDeltaTime;
         }else if(rb.velocity.z >= targetSpeed + 1f){
             force.z = accelBw * Time.fixedDeltaTime;
         }
@@ -352,11 +352,11 @@ abstract public class Player : Character
             StartCoroutine(hitChangeLane(nextLane));
         }else{
             bool staticGame = GameplayData.GameDirection == GameDirection.Static && GameplayData.GameStaticType == GameStaticType.Normal;
-            bool differentLane = this.newLane != Lane.Left && this.newLane != Lane.Right;
-            bool opponentIsnull = this.lastCollisionOpp != null;
+            bool middleLane = this.newLane != Lane.Left && this.newLane != Lane.Right;
+            bool opponentExists = this.lastCollisionOpp != null;
 
             if (staticGame &&
-                differentLane && opponentIsnull) {
+                middleLane && opponentExists) {
 
                 if (leftHit) { 
                     Lane nextLane = this.onNextLane(this.lastCollisionOpp.CurrentLane, InputAction.Right);
