@@ -85,10 +85,10 @@ public sealed class PoolManager : MonoBehaviour
         for (int i = 0; i < poolList.Count; i++)
         {
             PoolData poolData = poolList[i];
-            Pool poolObj = createPool(poolData.prefabs, poolData.type);
-            if (poolObj != null)
+            Pool pool = createPool(poolData.prefabs, poolData.type);
+            if (pool != null)
             {
-                poolsByType.Add(poolData.type, poolObj);
+                poolsByType.Add(poolData.type, pool);
             }
 
             // Dispara el evento de update del progreso del load
