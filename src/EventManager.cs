@@ -769,10 +769,10 @@ public sealed class EventManager {
 		}
 	}
 
-	public static void OnSpawnBoss(Lane lane, Boss go) {
+	public static void OnSpawnBoss(Lane lane, Boss boss) {
 
 		if(SpawnBoss != null) {
-			SpawnBoss(null, new SpawnBossEventArgs(lane, go));
+			SpawnBoss(null, new SpawnBossEventArgs(lane, boss));
 		}
 	}
 

@@ -9,10 +9,10 @@ public class SpawnBossEventArgs : EventArgs
 	private Boss boss;
 	private Lane laneIni = Lane.Middle;
 	
-	public SpawnBossEventArgs(Lane lane, Boss go)
+	public SpawnBossEventArgs(Lane lane, Boss boss)
 	{		
 		laneIni = lane;
-		boss = go;
+		this.boss = boss;
 	}
 	
 	public Lane LaneIni {
