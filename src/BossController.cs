@@ -7,7 +7,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public sealed partial class BossController : GameplayEventController {
+public sealed class BossController : GameplayEventController {
 
 	Boss boss;
 	Player player;
