@@ -37,7 +37,7 @@ public class UIGameplayHighscoreNumber : MonoBehaviour
         {
             this.time = 0f;
 
-            this.dif = this.isInvictus ? Mathf.CeilToInt((float)GameplayData.TotalMeters) : Mathf.CeilToInt((float)(Database.LoadHighscore() - GameplayData.TotalMeters));
+            this.dif = this.isInvictus ? Mathf.CeilToInt(GameplayData.TotalMeters) : Mathf.CeilToInt(Database.LoadHighscore() - GameplayData.TotalMeters);
 
             this.lb.text = this.dif >= 0 ? this.dif.ToString() : "0";
         }

@@ -19,7 +19,7 @@ public class UIGameplayScore : MonoBehaviour
         if (this.time >= this.timeToUpdate)
         {
             this.time = 0f;
-            this.label.text = Mathf.Ceil((float)(GameplayData.TotalMeters < 0 ? 0 : GameplayData.TotalMeters)).ToString();
+            this.label.text = Mathf.Ceil(GameplayData.TotalMeters < 0 ? 0 : GameplayData.TotalMeters).ToString();
         }
     }
 }

@@ -11,7 +11,7 @@ public class UIHighscore : MonoBehaviour
 
     void OnEnable()
     {
-        this.label.text = Mathf.Ceil((float)Database.LoadHighscore()).ToString();
+        this.label.text = Mathf.Ceil(Database.LoadHighscore()).ToString();
         EventManager.UpdateUIHighscore += this.updateUIHighscoreHandler;
     }
 
@@ -22,6 +22,6 @@ public class UIHighscore : MonoBehaviour
 
     private void updateUIHighscoreHandler(object sender, System.EventArgs e)
     {
-        this.label.text = Mathf.Ceil((float)Database.LoadHighscore()).ToString();
+        this.label.text = Mathf.Ceil(Database.LoadHighscore()).ToString();
     }
 }
