@@ -166,9 +166,9 @@ public class UIManager : MonoBehaviour
 
 	Tutorial.TutorialStep tutorialStep;
 
-    string facebookURL = "com.facebook.katana";
-    string twitterURL = "com.twitter.android";
-    string googlePlusURL = "com.google.android.apps.plus";
+    string facebookPackage = "com.facebook.katana";
+    string twitterPackage = "com.twitter.android";
+    string googlePlusPackage = "com.google.android.apps.plus";
 
     #endregion
 
@@ -1184,22 +1184,22 @@ public class UIManager : MonoBehaviour
     {
         AlleTro.Bridge.addEventListener("PACKAGE_INSTALLED");
         AlleTro.Bridge.OnPackageInstalled += checkPackageInstalled;
-        AlleTro.Bridge.CheckIsPackageInstalled(facebookURL);
-        AlleTro.Bridge.CheckIsPackageInstalled(twitterURL);
-        AlleTro.Bridge.CheckIsPackageInstalled(googlePlusURL);
+        AlleTro.Bridge.CheckIsPackageInstalled(facebookPackage);
+        AlleTro.Bridge.CheckIsPackageInstalled(twitterPackage);
+        AlleTro.Bridge.CheckIsPackageInstalled(googlePlusPackage);
     }
 
     void checkPackageInstalled(string packageName, bool result)
     {
-        if(packageName == facebookURL)
+        if(packageName == facebookPackage)
         {
             facebookInstalled = result;
         }
-        else if(packageName == twitterURL)
+        else if(packageName == twitterPackage)
         {
             twitterInstalled = result;
         }
-        else if(packageName == googlePlusURL)
+        else if(packageName == googlePlusPackage)
         {
             googleInstalled = result;
         }
