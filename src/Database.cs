@@ -114,8 +114,7 @@ public class Database : MonoBehaviour
 
 	public static int LoadTotalCheckpoints()
 	{
-		int checkpoints = PlayerPrefs.GetInt("TotalCheckpoints", 0);
-		return checkpoints;
+		return PlayerPrefs.GetInt("TotalCheckpoints", 0);
 	}
 
 	public static bool AllPlayersBought(){
